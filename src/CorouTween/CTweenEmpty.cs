@@ -1,0 +1,11 @@
+namespace CorouTween
+{
+	public class CTweenEmpty : CTween
+	{
+        public override float Duration() => 0;
+        protected override bool Validate()
+		{
+			return false;
+		}
+	}
+}

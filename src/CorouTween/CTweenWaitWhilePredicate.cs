@@ -1,0 +1,25 @@
+using System;
+
+namespace CorouTween {
+	public class CTweenWaitWhilePredicate : CTween
+	{
+		protected Func<bool> ContinuePredicate = () => false;
+
+		public CTweenWaitWhilePredicate(Func<bool> predicate)
+		{
+			ContinuePredicate = predicate;
+		}
+
+		protected override bool Validate() => ContinuePredicate.Invoke();
+	}
+	public class CTweenWaitUntilPredicate : CTween
+	{
+		protected Func<bool> ContinuePredicate = () => false;
+		public CTweenWaitUntilPredicate(Func<bool> predicate)
+		{
+			ContinuePredicate = predicate;
+		}
+
+		protected override bool Validate() => !ContinuePredicate.Invoke();
+	}
+}

@@ -1,0 +1,6 @@
+namespace DataManagement
+{
+    public abstract class DataBase
+    {
+    }
+}
