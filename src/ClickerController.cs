@@ -3,6 +3,7 @@ using DataManagement;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
+using static Currency;
 
 public class ClickerController : MonoBehaviour
 {

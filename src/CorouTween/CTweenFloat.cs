@@ -6,8 +6,8 @@ namespace CorouTween
 	[Serializable]
 	public class CTweenFloat : CTween<float>
 	{
-	    public CTweenFloat(Func<float> getter, Action<float> setter, float value, float duration) : base(
-		    getter, setter, value, duration)
+	    public CTweenFloat(Func<float> get, Action<float> set, float target, float duration) : base(
+		    get, set, target, duration)
 	    {
 	    }
 

@@ -4,8 +4,8 @@ namespace CorouTween
 {
 	public class CTweenVector3 : CTween<Vector3>
 	{
-		public CTweenVector3(System.Func<Vector3> getter, System.Action<Vector3> setter, Vector3 value, float duration) : base(
-			getter, setter, value, duration)
+		public CTweenVector3(System.Func<Vector3> get, System.Action<Vector3> set, Vector3 target, float duration) : base(
+			get, set, target, duration)
 		{
 		}
 

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using Sirenix.OdinInspector;
 namespace CorouTween{
-    using static CTweenEnumExtend;
 
     public abstract class CTweenView<T> : MonoBehaviour{
 

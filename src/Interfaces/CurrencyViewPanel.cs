@@ -4,7 +4,6 @@ using Isometric.Extentions;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities;
 
 namespace Interfaces
 {

@@ -1,17 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Isometric.FloatingJoystick;
-using Isometric.Scripts.Enums;
-using MatchLib;
-using Isometric.Utilities;
-using MatchLib.Popups;
-using ParticlePlayground;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CorouTween;
-using MatchLib.Window;
 
 namespace Isometric
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CorouTween;
 using MatchLib.Utilities;
-using MatchLib.Window;
 using UnityEngine;
 using static MatchLib.Utilities.WindowAssets;
 

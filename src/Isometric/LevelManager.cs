@@ -1,16 +1,10 @@
 using System;
 using Isometric;
-using Isometric.Interfaces;
+using Interfaces;
 using Isometric.Management;
-using Isometric.UI;
-using Isometric.Utilities;
-using DG.Tweening;
-using Isometric.Quests;
-using UnityEngine.Assertions;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using MatchAudio;
-using MatchLib;
 
 namespace Isometric
 {

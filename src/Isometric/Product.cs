@@ -1,4 +1,3 @@
-using Optional;
 using Sirenix.OdinInspector;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Optional;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

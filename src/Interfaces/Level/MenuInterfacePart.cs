@@ -7,7 +7,7 @@ using Isometric;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using WindowManager;
+using static Interfaces.WindowManager;
 
 namespace Interfaces.Level
 {

@@ -10,7 +10,7 @@ using Sirenix.OdinInspector;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using WindowManager;
+using static Interfaces.WindowManager;
 
 namespace Interfaces.Level
 {

@@ -48,7 +48,7 @@ namespace Isometric.Extentions
             return val * (Random.value > 0.5f ? 1f : -1f);
         }
 
-        public static bool IsNear (float val0, float val1)
+        public static bool IsNear (this float val0, float val1)
         {
             return (Mathf.Approximately(val0, val1));
         }

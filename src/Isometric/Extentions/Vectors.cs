@@ -63,7 +63,7 @@ namespace Isometric.Extentions
             }
         }
 
-        public static bool IsNear(Vector3 val0, Vector3 val1, float? epsilon = null)
+        public static bool IsNear(this Vector3 val0, Vector3 val1, float? epsilon = null)
         {
             var dist = Math.Abs((val1 - val0).magnitude);
             if (epsilon == null) epsilon = Mathf.Epsilon;

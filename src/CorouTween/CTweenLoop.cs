@@ -1,0 +1,9 @@
+namespace CorouTween
+{
+    public enum CTweenLoop
+    {
+        None,
+        Clamp,
+        PingPong
+    }
+}

@@ -1,0 +1,10 @@
+public interface IInitializable
+{
+    #region Properties
+    bool Initialized { get; }
+    #endregion
+
+    #region Methods
+    void StartInitialization();
+    #endregion
+}

@@ -1,0 +1,8 @@
+public interface IStoredData
+{
+    #region Methods
+    FieldDataRepository GetData();
+
+    void SetData(FieldDataRepository repository);
+    #endregion
+}

@@ -1,0 +1,10 @@
+namespace Interfaces
+{
+    public enum BaseAlignment
+    {
+        Top,
+        Bottom,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Isometric
+{
+    [Serializable]
+    public class DelayedPanelPair
+    {
+        public PopupPanel Panel;
+        public float Delay;
+    }
+}

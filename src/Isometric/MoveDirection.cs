@@ -1,0 +1,10 @@
+namespace Isometric
+{
+    public enum MoveDirection
+    {
+        Left = 0,
+        Right,
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,10 @@
+namespace Isometric
+{
+    public enum TweenType
+    {
+        None,
+        Move,
+        Scale,
+        Fade
+    }
+}

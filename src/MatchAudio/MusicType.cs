@@ -1,0 +1,7 @@
+namespace MatchAudio
+{
+    public enum MusicType
+    {
+        MetaFon
+    }
+}

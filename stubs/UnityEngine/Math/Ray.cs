@@ -1,0 +1,28 @@
+// Stand-in for Unity's Ray: an origin and a unit direction, as Camera.ScreenPointToRay gives
+// and the game's pointer code reads.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        private Vector3 m_Origin;
+        private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin
+        {
+            get { return m_Origin; }
+            set { m_Origin = value; }
+        }
+
+        public Vector3 direction
+        {
+            get { return m_Direction; }
+            set { m_Direction = value.normalized; }
+        }
+    }
+}
