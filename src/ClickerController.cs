@@ -54,8 +54,6 @@ public class ClickerController : MonoBehaviour
                 {
                     // spend
                     DataManager<CurrencyDataManager>.Data.GetCurrency<Gold>().Spend(1000);
-                    DataManager<CurrencyDataManager>.Save();
-                    DataManager<GameDataManager>.Save();
 
                     // ui robot OPEN
                     DataManager<GameDataManager>.Data.robot_active = true;
@@ -67,6 +65,8 @@ public class ClickerController : MonoBehaviour
                     CloseTween(m_RobotBuyButton.gameObject).Play();
 
                     DataManager<GameDataManager>.Data.delay -= 0.4f;
+                    DataManager<CurrencyDataManager>.Save();
+                    DataManager<GameDataManager>.Save();
                     SetupElevator(curr_elevator_step);
                 }
             });

@@ -39,13 +39,13 @@ namespace Isometric.SceneManagement
             m_LoadingLabel.text = pre_loadText;
         }
 
-        void ReplayLevel()
+        public void ReplayLevel()
         {
             m_InterfaceController.LockInterface(true);
             ReloadCurrentScene();
         }
 
-        void BackToMap()
+        public void BackToMap()
         {
             m_InterfaceController.LockInterface(true);
             LoadAsync(m_SceneIndex);

@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly HashSet<MonoBehaviour> s_Awoken = new HashSet<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> s_Started = new HashSet<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_Pending = new List<MonoBehaviour>();
+        static readonly List<AudioSource> s_PendingAudio = new List<AudioSource>();
         static readonly List<KeyValuePair<float, Object>> s_Destroys = new List<KeyValuePair<float, Object>>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static int s_Building;
@@ -61,6 +62,8 @@ namespace UnityEngine
 
         internal static void Added(Component component)
         {
+            if (component is AudioSource audio && s_Building > 0)
+                s_PendingAudio.Add(audio);
             if (!(component is MonoBehaviour b))
                 return;
             s_Behaviours.Add(b);
@@ -130,6 +133,10 @@ namespace UnityEngine
                 if (b.isActiveAndEnabled)
                     Send(b, "OnEnable");
             }
+            var audio = s_PendingAudio.ToList();
+            s_PendingAudio.Clear();
+            foreach (var source in audio.Where(a => a.playOnAwake && a.isActiveAndEnabled))
+                source.Play();
         }
         #endregion
 
@@ -258,6 +265,7 @@ namespace UnityEngine
             s_Loading.Clear();
             s_Destroys.Clear();
             s_Pending.Clear();
+            s_PendingAudio.Clear();
             SceneManagement.SceneManager.SetActive(default);
             Time.Reset();
             Input.Reset();
