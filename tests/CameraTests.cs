@@ -182,7 +182,7 @@ namespace Tests
             Assert.Equal(6f, controller.Camera.orthographicSize, 2);
         }
 
-        [Fact(Skip = "Fault left in src: InputModule.TargetPosition grows the plane's extents by the camera's current x and z, so the bound moves with the camera")]
+        [Fact]
         public void DragStopsAtPlaneBounds()
         {
             Application.isEditor = true;

@@ -68,9 +68,9 @@ namespace Isometric
                     var bounds = this.MoveBounds;
                     bounds.extents +=
                         new Vector3(
-                            Camera.transform.position.x,
+                            0,
                             this.DefaultPosition.y,
-                            Camera.transform.position.z);
+                            0);
                     var closestPoint = bounds.ClosestPoint(value);
                     this._TargetPosition =
                         new Vector3(closestPoint.x, this.DefaultPosition.y, closestPoint.z);

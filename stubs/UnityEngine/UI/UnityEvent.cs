@@ -23,16 +23,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         public void Invoke()
         {
             // A listener may add or remove listeners: this call goes to the ones there now.
@@ -54,16 +44,6 @@ namespace UnityEngine.Events
             {
                 m_Calls.Add(call);
             }
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
         }
 
         public void Invoke(T0 arg0)
