@@ -44,6 +44,7 @@ namespace Tests
         {
             LocalizeDialog.RefrashLocalicationFile();
             LocalizeFurniture.RefrashLocalicationFile();
+            LocalizeMain.RefrashLocalicationFile();
         }
 
         [Fact]
@@ -54,6 +55,9 @@ namespace Tests
             Assert.Equal("Dialog_Farewell", new LocalizeDialog.String(2).Key);
             Assert.Equal("Table, oak", (string)new LocalizeFurniture.String("furniture_table"));
             Assert.Equal("Chair", (string)new LocalizeFurniture.String(1));
+            Assert.Equal("Preloader_8", new LocalizeMain.String(8).Key);
+            Assert.NotEqual("EN", (string)new LocalizeMain.String("Preloader_8"));
+            Assert.NotEmpty((string)new LocalizeMain.String("Preloader_8"));
 
             // An unknown key falls back to the first column, the language's name.
             Assert.Equal("EN", (string)new LocalizeDialog.String("Dialog_Missing"));

@@ -69,6 +69,7 @@ namespace Tests
             Assert.Equal(1f, DataManager<GameDataManager>.Data.delay);
 
             // The fresh data was written back: the file loads cleanly now.
+            Assert.True(DataManager<GameDataManager>.Exists());
             DataManager<GameDataManager>.Data.delay = 5f;
             DataManager<GameDataManager>.Load();
             Assert.Equal(1f, DataManager<GameDataManager>.Data.delay);

@@ -70,16 +70,16 @@ namespace Isometric
         public virtual void OpenPanel(Action on_complete)
         {
             var queue = CTween.Queue();
-            if (on_complete != null) queue.AppendCallback(on_complete);
             queue.Append(Activate(true));
+            if (on_complete != null) queue.AppendCallback(on_complete);
             queue.Play();
         }
 
         public virtual void ClosePanel(Action on_complete)
         {
             var queue = CTween.Queue();
-            if (on_complete != null) queue.AppendCallback(on_complete);
             queue.Append(Activate(false));
+            if (on_complete != null) queue.AppendCallback(on_complete);
             queue.Play();
         }
 

@@ -192,6 +192,7 @@ namespace Isometric
                     break;
             }
 
+            intersections = points.ToArray();
             return points.Count > 0 | isInside;
         }
 

@@ -1,0 +1,30 @@
+using System;
+using Facebook.Unity;
+using Facebook.Unity.Example;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class AppLinksTests : EngineTest
+    {
+        [Fact]
+        public void GetAppLinkButtonHandsOnTheAppLinkAndTheDeferredButtonIsNotDrawnOffMobile()
+        {
+            var screen = (MenuBase)new GameObject("app links")
+                .AddComponent(Type.GetType("Facebook.Unity.Example.AppLinks, Assembly-CSharp", true));
+            Engine.Frame(1f / 60f);
+            Assert.Null(screen.LastResponse);
+
+            GUILayout.Tap("Fetch Deferred App Link");
+            Engine.Frame(1f / 60f);
+            Assert.Null(screen.LastResponse);
+
+            GUILayout.Tap("Get App Link");
+            Engine.Frame(1f / 60f);
+            var result = Assert.IsAssignableFrom<IAppLinkResult>(screen.LastResponse);
+            Assert.Null(result.Error);
+            Assert.Equal(string.Empty, result.Url);
+        }
+    }
+}
