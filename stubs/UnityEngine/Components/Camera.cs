@@ -39,14 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public float aspect
-        {
-            get
-            {
-                return (float)Screen.width / Screen.height;
-            }
-        }
-
         /// <summary>World units covered by one screen pixel.</summary>
         private float UnitsPerPixel
         {

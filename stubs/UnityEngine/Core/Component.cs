@@ -79,7 +79,5 @@ namespace UnityEngine
             foreach (var coroutine in m_Coroutines.ToArray())
                 coroutine.Stop();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

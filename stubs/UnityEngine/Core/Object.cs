@@ -30,8 +30,6 @@ namespace UnityEngine
         public virtual string name { get; set; }
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 
         public static implicit operator bool(Object o) => !IsNull(o);

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
@@ -25,14 +23,13 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
-            unscaledTime += seconds;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = time = 0f;
         }
     }
 
@@ -49,7 +46,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -68,7 +64,6 @@ namespace UnityEngine
         public static int touchCount => s_Touches.Length;
 
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool GetMouseButton(int button) => s_Buttons[button];
         public static bool GetMouseButtonDown(int button) => s_Down[button];
         public static bool GetMouseButtonUp(int button) => s_Up[button];
         public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out var value) ? value : 0f;
@@ -160,8 +155,6 @@ namespace UnityEngine
             Values[key] = value.ToString(CultureInfo.InvariantCulture);
             Save();
         }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void Save()
         {

@@ -25,7 +25,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
         public int buildIndex { get; }
-        public bool IsValid() => m_Handle != 0;
 
         public GameObject[] GetRootGameObjects()
         {

@@ -63,18 +63,6 @@ namespace UnityEngine
 
         static float Divide(float a, float b) => b == 0 ? a : a / b;
 
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-                return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
         public Transform Find(string n)
         {
             var t = this;
@@ -90,9 +78,7 @@ namespace UnityEngine
 
         #region Space
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
         public Matrix4x4 localToWorldMatrix => m_Parent == null
             ? Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale)
@@ -119,8 +105,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 point) => localToWorldMatrix.MultiplyPoint3x4(point);
         public Vector3 InverseTransformPoint(Vector3 point) => worldToLocalMatrix.MultiplyPoint3x4(point);
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public void Translate(Vector3 translation) => position += translation;
         #endregion
     }
 
@@ -131,8 +115,6 @@ namespace UnityEngine
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
         [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
