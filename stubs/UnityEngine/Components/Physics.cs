@@ -1,6 +1,5 @@
 // Stand-in for Unity's Physics and Physics2D ray casts, their hits and the box colliders: no
 // physics engine; a ray is tested against each active collider's axis-aligned bounds.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -8,13 +7,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         /// <summary>The world-space box the collider covers.</summary>
-        public virtual Bounds bounds
-        {
-            get
-            {
-                return new Bounds(transform.position, Vector3.zero);
-            }
-        }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
@@ -22,44 +15,16 @@ namespace UnityEngine
         [SerializeField]
         private Vector3 m_Size = Vector3.one;
 
-        public Vector3 size
-        {
-            get
-            {
-                return m_Size;
-            }
-            set
-            {
-                m_Size = value;
-            }
-        }
+        public Vector3 size { get => m_Size; set => m_Size = value; }
 
         /// <summary>Centred on the transform, size scaled by the transform's world scale.</summary>
-        public override Bounds bounds
-        {
-            get
-            {
-                var scale = transform.lossyScale;
-                return new Bounds(
-                    transform.position,
-                    new Vector3(
-                        m_Size.x * Mathf.Abs(scale.x),
-                        m_Size.y * Mathf.Abs(scale.y),
-                        m_Size.z * Mathf.Abs(scale.z)));
-            }
-        }
+        public override Bounds bounds => new Bounds(transform.position, Physics.Scaled(m_Size, transform.lossyScale));
     }
 
     public class Collider2D : Behaviour
     {
         /// <summary>The world-space box the collider covers; it has no depth.</summary>
-        public virtual Bounds bounds
-        {
-            get
-            {
-                return new Bounds(transform.position, Vector3.zero);
-            }
-        }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider2D : Collider2D
@@ -67,131 +32,33 @@ namespace UnityEngine
         [SerializeField]
         private Vector2 m_Size = Vector2.one;
 
-        public Vector2 size
-        {
-            get
-            {
-                return m_Size;
-            }
-            set
-            {
-                m_Size = value;
-            }
-        }
+        public Vector2 size { get => m_Size; set => m_Size = value; }
 
-        /// <summary>Centred on the transform, size scaled by the transform's world scale.</summary>
-        public override Bounds bounds
-        {
-            get
-            {
-                var scale = transform.lossyScale;
-                return new Bounds(
-                    transform.position,
-                    new Vector3(m_Size.x * Mathf.Abs(scale.x), m_Size.y * Mathf.Abs(scale.y), 0f));
-            }
-        }
+        public override Bounds bounds => new Bounds(transform.position, Physics.Scaled(new Vector3(m_Size.x, m_Size.y, 0f), transform.lossyScale));
     }
 
     public struct RaycastHit
     {
-        private Collider m_Collider;
-        private Vector3 m_Point;
-        private float m_Distance;
-
-        internal RaycastHit(Collider collider, Vector3 point, float distance)
-        {
-            m_Collider = collider;
-            m_Point = point;
-            m_Distance = distance;
-        }
-
-        public Collider collider
-        {
-            get
-            {
-                return m_Collider;
-            }
-        }
-
-        public Transform transform
-        {
-            get
-            {
-                return m_Collider != null ? m_Collider.transform : null;
-            }
-        }
-
-        public Vector3 point
-        {
-            get
-            {
-                return m_Point;
-            }
-        }
-
-        public float distance
-        {
-            get
-            {
-                return m_Distance;
-            }
-        }
+        public Collider collider { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
-        private Collider2D m_Collider;
-        private Vector2 m_Point;
-        private float m_Distance;
-
-        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
-        {
-            m_Collider = collider;
-            m_Point = point;
-            m_Distance = distance;
-        }
-
-        public Collider2D collider
-        {
-            get
-            {
-                return m_Collider;
-            }
-        }
-
-        public Transform transform
-        {
-            get
-            {
-                return m_Collider != null ? m_Collider.transform : null;
-            }
-        }
-
-        public Vector2 point
-        {
-            get
-            {
-                return m_Point;
-            }
-        }
-
-        public float distance
-        {
-            get
-            {
-                return m_Distance;
-            }
-        }
+        public Collider2D collider { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
     }
 
     public static class Physics
     {
-        private const int AllLayers = ~0;
+        internal static Vector3 Scaled(Vector3 size, Vector3 scale) =>
+            new Vector3(size.x * Mathf.Abs(scale.x), size.y * Mathf.Abs(scale.y), size.z * Mathf.Abs(scale.z));
 
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, float.PositiveInfinity, AllLayers);
-        }
+        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, float.PositiveInfinity, ~0);
 
         /// <summary>
         /// Every collider on an active object in the mask whose bounds the ray enters within
@@ -199,25 +66,13 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
-            var hits = new List<RaycastHit>();
-            foreach (var collider in Object.FindObjectsOfType<Collider>())
-            {
-                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
-                {
-                    continue;
-                }
-                var bounds = collider.bounds;
-                if (IsInside(bounds, ray.origin))
-                {
-                    continue;
-                }
-                float distance;
-                if (bounds.IntersectRay(ray, out distance) && distance <= maxDistance)
-                {
-                    hits.Add(new RaycastHit(collider, ray.origin + ray.direction * distance, distance));
-                }
-            }
-            return hits.OrderBy(hit => hit.distance).ToArray();
+            return Object.FindObjectsOfType<Collider>()
+                .Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && !IsInside(c.bounds, ray.origin))
+                .Select(c => c.bounds.IntersectRay(ray, out var d) && d <= maxDistance
+                    ? new RaycastHit { collider = c, point = ray.origin + ray.direction * d, distance = d }
+                    : default)
+                .Where(hit => hit.collider != null)
+                .OrderBy(hit => hit.distance).ToArray();
         }
 
         private static bool IsInside(Bounds bounds, Vector3 point)
@@ -232,12 +87,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        private const int AllLayers = ~0;
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
-        {
-            return RaycastAll(origin, direction, float.PositiveInfinity, AllLayers);
-        }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, ~0);
 
         /// <summary>
         /// Every active and enabled 2D collider in the mask whose bounds (x and y) the ray meets
@@ -246,48 +96,17 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            var hits = new List<RaycastHit2D>();
-            var dir = direction.normalized;
-            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
-            {
-                if (!collider.isActiveAndEnabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+            return Object.FindObjectsOfType<Collider2D>()
+                .Where(c => c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0)
+                .Select(c =>
                 {
-                    continue;
-                }
-                var bounds = collider.bounds;
-                float enter = 0f;
-                float exit = float.PositiveInfinity;
-                if (!Slab(origin.x, dir.x, bounds.min.x, bounds.max.x, ref enter, ref exit)
-                    || !Slab(origin.y, dir.y, bounds.min.y, bounds.max.y, ref enter, ref exit))
-                {
-                    continue;
-                }
-                if (enter <= distance)
-                {
-                    hits.Add(new RaycastHit2D(collider, origin + dir * enter, enter));
-                }
-            }
-            return hits.OrderBy(hit => hit.distance).ToArray();
-        }
-
-        /// <summary>Narrows [enter, exit] to where the ray lies between lo and hi on one axis.</summary>
-        private static bool Slab(float origin, float dir, float lo, float hi, ref float enter, ref float exit)
-        {
-            if (dir == 0f)
-            {
-                return origin >= lo && origin <= hi;
-            }
-            float t0 = (lo - origin) / dir;
-            float t1 = (hi - origin) / dir;
-            if (t0 > t1)
-            {
-                float swap = t0;
-                t0 = t1;
-                t1 = swap;
-            }
-            enter = Mathf.Max(enter, t0);
-            exit = Mathf.Min(exit, t1);
-            return enter <= exit;
+                    var ray = new Ray(new Vector3(origin.x, origin.y, c.bounds.center.z), direction);
+                    return c.bounds.IntersectRay(ray, out var d) && d <= distance
+                        ? new RaycastHit2D { collider = c, point = (Vector2)(ray.origin + ray.direction * d), distance = d }
+                        : default;
+                })
+                .Where(hit => hit.collider != null)
+                .OrderBy(hit => hit.distance).ToArray();
         }
     }
 }
