@@ -1,7 +1,6 @@
-// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds,
-// CustomYieldInstruction and AsyncOperation. A coroutine runs its first step at once; a yielded
-// IEnumerator runs nested and the parent goes on when it ends; null waits a frame; a yielded
-// Coroutine or AsyncOperation waits until it is done.
+// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction and AsyncOperation. A
+// coroutine runs its first step at once; a yielded IEnumerator runs nested and the parent goes on
+// when it ends; null waits a frame; a yielded Coroutine or AsyncOperation waits until it is done.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,24 +9,6 @@ namespace UnityEngine
 {
     public class YieldInstruction
     {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            Seconds = seconds;
-        }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -41,13 +22,11 @@ namespace UnityEngine
 
         public float progress { get; internal set; }
         public bool isDone { get; private set; }
-        public event Action<AsyncOperation> completed = operation => { };
 
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed(this);
         }
     }
 
@@ -56,7 +35,6 @@ namespace UnityEngine
         readonly MonoBehaviour m_Owner;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Wait;
-        float m_WaitUntil;
         int m_SteppedFrame = -1;
 
         internal readonly IEnumerator Root;
@@ -79,8 +57,6 @@ namespace UnityEngine
                     return coroutine.IsDone;
                 case AsyncOperation operation:
                     return operation.isDone;
-                case WaitForSeconds _:
-                    return Time.time >= m_WaitUntil;
                 default:
                     return true;
             }
@@ -114,8 +90,6 @@ namespace UnityEngine
                     continue;
                 }
                 m_Wait = top.Current;
-                if (m_Wait is WaitForSeconds wait)
-                    m_WaitUntil = Time.time + wait.Seconds;
                 return;
             }
             Stop();
