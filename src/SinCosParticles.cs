@@ -70,8 +70,9 @@ public class SinCosParticles : MonoBehaviour
             vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(i, keyframesLenght));
             vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(i, keyframesLenght));
         }
-        // The last slot reuses the time and value left from the final loop pass. Only its
-        // attenuation is worked out again.
+        // The last slot gets its own time and phase, as one more loop pass would.
+        time = step * (keyframesLenght - 1) * Mathf.PI;
+        value = time + bias;
         vecsSin[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
         vecsCos[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
 

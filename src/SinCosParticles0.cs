@@ -101,9 +101,9 @@ public class SinCosParticles0 : MonoBehaviour
             vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(i, keyframesLenght));
             vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(i, keyframesLenght));
         }
-        // The final key gets its own time, exactly 1 after scaling, but keeps the value from the
-        // last loop pass.
+        // The final key gets its own time, exactly 1 after scaling, and its own phase.
         time =(keyframesLenght - 1)*step *Mathf.PI;
+        value = time + bias;
         vecsSin[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
         vecsCos[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
 

@@ -42,7 +42,7 @@ public static class TimeHelper
         ConvertToDate(seconds, out ms, out m, out h, out d);
         // Leading parts are dropped when they are zero: 90061 gives 1:01:01:01, 3661 gives
         // 01:01:01 and 61 gives 01:01.
-        return string.Format((d > 0 ? "{0:0}:" : string.Empty) + (h > 0 ? "{1:00}:" : string.Empty) + "{2:00}:{3:00}", d, h, m, ms);
+        return string.Format((d > 0 ? "{0:0}:" : string.Empty) + (h > 0 || d > 0 ? "{1:00}:" : string.Empty) + "{2:00}:{3:00}", d, h, m, ms);
     }
     public static string ConvertToDateLocalize(this int seconds)
     {

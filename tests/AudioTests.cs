@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal(0f, theme.audioSource.volume);
             Assert.False(theme.IsPlaying());
             var paused_at = theme.audioSource.time;
-            Assert.True(paused_at > 0f);
+            Assert.True(paused_at > 1f);
 
             Play(1f);
             theme.FadeVolume(1f, 0.3f, CTweenEase.EaseOutQuad);
@@ -78,6 +78,16 @@ namespace Tests
             theme.FadeVolume(0f, 0.1f, CTweenEase.Linear, false);
             Play(0.2f);
             Assert.Equal(0f, theme.audioSource.volume);
+            Assert.True(theme.IsPlaying());
+
+            // A fade in started during a fade out finishes the old one first and plays on.
+            theme.FadeVolume(1f, 0.1f);
+            Play(0.2f);
+            theme.FadeVolume(0f, 0.3f);
+            Play(0.1f);
+            theme.FadeVolume(1f, 0.1f);
+            Play(0.2f);
+            Assert.Equal(1f, theme.audioSource.volume);
             Assert.True(theme.IsPlaying());
         }
 

@@ -59,7 +59,7 @@ namespace Tests
             Frame();
         }
 
-        static CameraController Build()
+        static CameraController Build(bool lockXAxis = false)
         {
             Engine.RegisterScene(0, "main", () => { });
             Engine.LoadScene(0);
@@ -76,6 +76,7 @@ namespace Tests
                 controller = go.AddComponent<CameraController>();
                 Set(controller, "_Plane", plane);
                 Set(controller, "m_UICamera", uiCamera);
+                Set(controller, "lockXAxisOnMinZoom", lockXAxis);
             });
             return controller;
         }
@@ -195,6 +196,19 @@ namespace Tests
             MouseDrag(1200, 1200, 60);
             Play(5);
             AssertAt(controller, -10f, -10f);
+        }
+
+        [Fact]
+        public void DragKeepsXWhenLockedAtDefaultZoom()
+        {
+            Application.isEditor = true;
+            var controller = Build(lockXAxis: true);
+            controller.SetTargetPosition(new Vector2(3, 0));
+            Play(3);
+
+            MouseDrag(-60, -36);
+            Play(3);
+            AssertAt(controller, 3f, 36 * UnitsPerPixel);
         }
 
         [Fact]

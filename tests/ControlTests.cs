@@ -41,7 +41,8 @@ namespace Tests
             SetField(m_Toggle, "m_SlideArea", m_Toggle.transform);
             SetField(m_Toggle, "m_Handler", m_Handle);
             m_Toggle.onValueChanged.AddListener(m_Changes.Add);
-            Play(2 / 60f);
+            // The first frame's instant slide puts the handle at rest at once.
+            Play(1 / 60f);
         }
 
         [Fact]

@@ -68,13 +68,13 @@ namespace Tests
         [Fact]
         public void IsoRectSpansATileFromItsCenterPoint()
         {
-            var tile = new IsoRect(new Vector2(1, 1));
-            Assert.Equal(new Vector2(2.28f, 2.28f), tile.P_Up);
-            Assert.Equal(new Vector2(2.28f, 1f), tile.P_Bottom);
-            Assert.Equal(new Vector2(3.56f, 1.64f), tile.P_Right);
-            Assert.Equal(new Vector2(1f, 1.64f), tile.P_Left);
-            Assert.True(tile.Contains(new Vector2(3, 2)));
-            Assert.False(tile.Contains(0.5f, 1f));
+            var tile = new IsoRect(new Vector2(1.28f, 0.64f));
+            Assert.Equal(new Vector2(1.28f, 1.28f), tile.P_Up);
+            Assert.Equal(new Vector2(1.28f, 0f), tile.P_Bottom);
+            Assert.Equal(new Vector2(2.56f, 0.64f), tile.P_Right);
+            Assert.Equal(new Vector2(0f, 0.64f), tile.P_Left);
+            Assert.True(tile.Contains(0.78f, 0.64f));
+            Assert.False(tile.Contains(new Vector2(3, 2)));
         }
 
         [Fact]
@@ -116,6 +116,7 @@ namespace Tests
             Assert.Equal("1:01:01:01", 90061.ConvertToDate());
             Assert.Equal("01:01:01", 3661.ConvertToDate());
             Assert.Equal("01:01", 61.ConvertToDate());
+            Assert.Equal("1:00:00:01", 86401.ConvertToDate());
             Assert.Equal("1д 1ч", 90061.ConvertToDateLocalize());
             Assert.Equal("1ч 01м", 3661.ConvertToDateLocalize());
             Assert.Equal("01м 01с", 61.ConvertToDateLocalize());
@@ -135,8 +136,8 @@ namespace Tests
             var shifted = new AnimationCurve(new Keyframe(1, 2), new Keyframe(3, 6)).Normilized();
             Assert.Equal(new[] { (1f, 0f), (3f, 4f) }, shifted.keys.Select(k => (k.time, k.value)));
 
-            Assert.True(new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, -1)).IsLinearAndPlane());
-            Assert.False(new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 2)).IsLinearAndPlane());
+            Assert.False(new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, -1)).IsLinearAndPlane());
+            Assert.True(new AnimationCurve(new Keyframe(0, 2), new Keyframe(1, 2)).IsLinearAndPlane());
             Assert.True(new AnimationCurve(new Keyframe(0, 5)).IsLinearAndPlane());
         }
 

@@ -36,6 +36,9 @@ namespace Tests
             Assert.Equal(Mathf.Sin(1.3f * Mathf.PI), sin[3].value, 4);
             Assert.Equal(Mathf.Cos(1.3f * Mathf.PI), cos[3].value, 4);
             Assert.Equal(sin[3].value, swirl.sinCurve.keys[3].value);
+            // The last key closes the wave: time PI, phase 2*PI.
+            Assert.Equal(Mathf.PI, sin[10].time, 4);
+            Assert.Equal(Mathf.Cos(2f * Mathf.PI), cos[10].value, 4);
 
             Engine.Frame(1f / 60f);
             Assert.Equal(Mathf.Sin(Mathf.PI + 0.01f), velocity.x.curve.keys[0].value, 4);
@@ -78,6 +81,7 @@ namespace Tests
             Assert.Equal(21, keys.Length);
             Assert.Equal(1f, keys[20].time, 4);
             Assert.Equal(Mathf.Sin(0.5f * Mathf.PI + swirl.bias - 0.01f) / Mathf.PI, keys[5].value, 4);
+            Assert.Equal(Mathf.Sin(2f * Mathf.PI + swirl.bias - 0.01f) / Mathf.PI, keys[20].value, 4);
         }
 
         [Fact]

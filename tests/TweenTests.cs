@@ -310,6 +310,13 @@ namespace Tests
             Assert.Equal(CTweenBezier4.CalculateBezierPoint(CTween<float>.EaseInQuad(tween4.NormilizedProgress), Vector3.zero, new Vector3(1, 3, 0), new Vector3(2, -3, 0), new Vector3(3, 0, 0)), bezier4View.transform.position);
             Play(0.6f);
             Assert.Equal((anchor.position, new Vector3(4, 1, 0), new Vector3(3, 0, 0)), (moveView.transform.position, bezier3View.transform.position, bezier4View.transform.position));
+
+            // Finished tweens are destroyed with their owners, so a view plays again.
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<CTweener>());
+            anchor.position = new Vector3(-2, 0, 0);
+            moveView.Play();
+            Play(0.6f);
+            Assert.Equal(anchor.position, moveView.transform.position);
         }
     }
 }

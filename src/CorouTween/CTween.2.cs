@@ -171,7 +171,7 @@ namespace CorouTween
                 return true;
             }
 
-            Progress = Timer / m_Duration;
+            Progress = m_Duration > 0f ? Timer / m_Duration : 1f;
 
             NormilizedProgress = LoopProgress(Progress);
             OnProgress?.Invoke(NormilizedProgress);

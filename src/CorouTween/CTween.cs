@@ -28,7 +28,7 @@ namespace CorouTween {
 		public bool IsDestroyed {get; protected set;}
 		public bool IsPaused {get; private set;}
 
-		[FoldoutGroup("Base")] [SerializeField] private bool? DestroyOnComplete = false;
+		[FoldoutGroup("Base")] [SerializeField] private bool? DestroyOnComplete;
 
 		[FoldoutGroup("Base")] public Action OnStart = () => { };
 		[FoldoutGroup("Base")] public Action OnComplete = () => { };

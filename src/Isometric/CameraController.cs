@@ -169,7 +169,7 @@ namespace Isometric
             {
                 if (LockXAxis && this.DefaultZoom - this._CurrentZoom <= 0.05f)
                 {
-                    position.x = this.TargetPosition.x;
+                    position.x = 0f;
                 }
                 TargetPosition += position * MoveSensitivity;
             }

@@ -13,7 +13,7 @@ namespace Isometric
         public IsoRect(Vector2 center)
         {
             Center = center;
-            m_IsoArea = new Rect(Center.x, Center.y, 2.56f, 1.28f);
+            m_IsoArea = new Rect(Center.x - 1.28f, Center.y - 0.64f, 2.56f, 1.28f);
         }
 
         public Rect IsoArea => m_IsoArea;

@@ -60,15 +60,17 @@ namespace MatchAudio
         }
         public CTweenFloat FadeVolumeTweener(float endVolume = 0f, float time = 0.3f, bool pauseOnZero = true)
         {
-            if (!audioSource.isPlaying)
-                audioSource.Play();
-            if (pauseOnZero)
-                audioSource.time = resumeTime;
-
             if (fadeTween != null)
             {
                 fadeTween.Destroy(true);
                 fadeTween = null;
+            }
+
+            if (!audioSource.isPlaying)
+            {
+                audioSource.Play();
+                if (pauseOnZero)
+                    audioSource.time = resumeTime;
             }
 
             fadeTween = new CTweenFloat(() => audioSource.volume, _value => audioSource.volume = _value, endVolume, time)

@@ -49,7 +49,7 @@ namespace Isometric.Extentions
 
             foreach (var key in curve.keys)
             {
-                if (Math.Abs(Math.Abs(key.value) - Math.Abs(first_key)) > Mathf.Epsilon)
+                if (Math.Abs(key.value - first_key) > Mathf.Epsilon)
                     return false;
             }
 
