@@ -61,7 +61,7 @@ public class SinCosParticles : MonoBehaviour
 
         float time = 0;
         float value = 0;
-        for (int i = 0; i < keyframesLenght - 1; i++)
+        for (int i = 0; i < keyframesLenght; i++)
         {
             // Example: with quality 10, sample i sits at phase i*PI/10 plus bias, so each
             // waveCount unit covers half a sine cycle.
@@ -70,11 +70,6 @@ public class SinCosParticles : MonoBehaviour
             vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(i, keyframesLenght));
             vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(i, keyframesLenght));
         }
-        // The last slot gets its own time and phase, as one more loop pass would.
-        time = step * (keyframesLenght - 1) * Mathf.PI;
-        value = time + bias;
-        vecsSin[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
-        vecsCos[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
 
         sinCurve = new AnimationCurve(vecsSin);
         cosCurve = new AnimationCurve(vecsCos);

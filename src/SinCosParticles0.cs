@@ -94,18 +94,13 @@ public class SinCosParticles0 : MonoBehaviour
 
         float time = 0;
         float value = 0;
-        for (int i = 0; i < keyframesLenght - 1; i++)
+        for (int i = 0; i < keyframesLenght; i++)
         {
             time = step * i * Mathf.PI;
             value = step * i * Mathf.PI + bias;
             vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(i, keyframesLenght));
             vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(i, keyframesLenght));
         }
-        // The final key gets its own time, exactly 1 after scaling, and its own phase.
-        time =(keyframesLenght - 1)*step *Mathf.PI;
-        value = time + bias;
-        vecsSin[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
-        vecsCos[keyframesLenght - 1] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(keyframesLenght - 1, keyframesLenght));
 
         sinAnimCurve = new AnimationCurve(vecsSin);
         cosAnimCurve = new AnimationCurve(vecsCos);
