@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -58,19 +60,21 @@ public static class BinarySerializer
     public static void BinarySerialize(string filename, System.Object data)
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(GetFullPath(filename), FileMode.Create);
+        MemoryStream stream = new MemoryStream();
 
         try
         {
-            bf.Serialize(file, data);
+            bf.Serialize(stream, data);
+            File.WriteAllBytes(GetFullPath(filename), stream.ToArray());
         }
         catch (System.Runtime.Serialization.SerializationException e)
         {
             Debug.Log("BinarySerialize failed: " + e.Message);
+            throw;
         }
         finally
         {
-            file.Close();
+            stream.Close();
         }
     }
 
@@ -92,7 +96,7 @@ public static class BinarySerializer
         if (FileExists(filename))
         {
             FileStream file = File.Open(GetFullPath(filename), FileMode.Open, FileAccess.Read);
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SavedTypesBinder() };
             try
             {
                 some_class = (T)bf.Deserialize(file);
@@ -112,7 +116,7 @@ public static class BinarySerializer
     public static T BinaryDeserializeBase64<T>(string server_data) where T : new()
     {
         byte[] bytes = Convert.FromBase64String(server_data);
-        BinaryFormatter f = new BinaryFormatter();
+        BinaryFormatter f = new BinaryFormatter { Binder = new SavedTypesBinder() };
         T some_class = new T();
         using (var serializationStream = new MemoryStream(bytes))
         {
@@ -164,4 +168,37 @@ public static class BinarySerializer
     }
 
     #endregion
+
+    /// <summary>
+    /// Lets the formatter build only what the game saves: its own types, primitives, strings,
+    /// enums, System.Type and the generic collections of these; anything else is refused.
+    /// </summary>
+    private sealed class SavedTypesBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsSaved(type))
+            {
+                throw new SerializationException("Type is not allowed in saved data: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsSaved(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsSaved(type.GetElementType());
+            }
+            if (type.IsGenericType && !type.GetGenericArguments().All(IsSaved))
+            {
+                return false;
+            }
+            return type.Assembly == typeof(BinarySerializer).Assembly
+                || type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Type)
+                || type.FullName == "System.UnitySerializationHolder"
+                || (type.Assembly == typeof(object).Assembly && type.Namespace == "System.Collections.Generic");
+        }
+    }
 }

@@ -118,6 +118,13 @@ namespace Tests
 
             // Text that is no serialized object gives an empty repository.
             Assert.Null(FieldDataRepository.FromString("AAAA").Fields);
+            // A type the game does not save is not built from the text.
+            Assert.Null(FieldData.FromString(new FieldData("version", typeof(System.Version), new System.Version(1, 2)).ToString()).FieldName);
+
+            // A save that cannot be serialized fails and leaves the saved file as it was.
+            BinarySerializer.SavePreferences("prefs", field);
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => BinarySerializer.SavePreferences("prefs", new FieldData("progress", typeof(Progress), new Progress())));
+            Assert.Equal(5, BinarySerializer.LoadPreferences<FieldData>("prefs").Value);
         }
 
         [Fact]
