@@ -227,9 +227,9 @@ namespace Tests
             Play(3);
             Assert.Equal(6f, controller.Camera.orthographicSize, 2);
 
-            controller.SetTargetPosition(new Vector2(-2, 0));
+            controller.SetTargetPosition(new Vector2(-2, 1));
             Play(3);
-            AssertAt(controller, -2f, 0f);
+            AssertAt(controller, -2f, 1f);
 
             controller.Stop();
             Tap(300, 300);

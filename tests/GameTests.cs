@@ -223,6 +223,12 @@ namespace Tests
             Assert.False(Find("Fade").activeSelf);
             Assert.False(windows.IsFocused);
             Assert.True(Find("MenuInterfacePart").activeSelf);
+
+            // the focused manager asking for the focus again keeps it
+            var level = Find<LevelManager>("LevelManager");
+            Assert.True(level.SendLevelManagerCall());
+            Assert.False(level.SendLevelManagerCall());
+            Assert.True(level.IsFocused);
         }
 
         [Fact]

@@ -139,6 +139,8 @@ namespace Tests
             Assert.False(new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, -1)).IsLinearAndPlane());
             Assert.True(new AnimationCurve(new Keyframe(0, 2), new Keyframe(1, 2)).IsLinearAndPlane());
             Assert.True(new AnimationCurve(new Keyframe(0, 5)).IsLinearAndPlane());
+            // a key made in code has an action to call
+            new AnimationKey(0.5f, "half").CallAction();
         }
 
         [Fact]
@@ -193,13 +195,13 @@ namespace Tests
             touched.Clear();
             list.RemoveRangeAndDo(c, touched.Add);
             Assert.Equal(new[] { d }, touched);
-            Assert.Equal(new[] { a, d }, list);
+            Assert.Equal(new[] { a }, list);
 
             // An item not in the list: everything counts as above it.
             touched.Clear();
             list.RemoveAndDo(b, touched.Add);
-            Assert.Equal(new[] { a, d }, touched);
-            Assert.Equal(2, list.Count);
+            Assert.Equal(new[] { a }, touched);
+            Assert.Single(list);
         }
 
         [Fact]

@@ -108,6 +108,10 @@ namespace Tests
             Play(0.25f);
             Assert.True(menu.gameObject.activeSelf);
             Assert.False(settings.gameObject.activeSelf || top.gameObject.activeSelf);
+
+            // a copy of an initialized controller, as a saved scene holds it, initializes its parts
+            UnityEngine.Object.Instantiate(controller).Initilize();
+            Assert.False(menu.gameObject.activeSelf);
         }
 
         [Fact]

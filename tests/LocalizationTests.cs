@@ -69,6 +69,7 @@ namespace Tests
         {
             Assert.Equal(1, DialogTable.Search("friend"));
             Assert.Equal(2, DialogTable.Search("later"));
+            Assert.Equal(-1, DialogTable.Search("nowhere"));
             Assert.Equal("Hello<comma> friend", DialogTable.Text(1, 1));
             Assert.Equal(string.Empty, DialogTable.Text(3, 1));
             Assert.Equal(string.Empty, DialogTable.Text(1, 2));

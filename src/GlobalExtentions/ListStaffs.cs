@@ -25,7 +25,10 @@ namespace GlobalExtentions
 			
 			list.GetRange(temp, list.Count - temp).ForEach(o => doWithAbove(o));
 
-			list.Remove(obj);
+			if (temp > 0)
+			{
+				list.RemoveRange(temp - 1, list.Count - temp + 1);
+			}
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Interfaces
         [SerializeField, HideLabel]
         private InterfaceTypeCollection m_DefaultInterfaceStatement = new InterfaceTypeCollection();
         [SerializeField] List<InterfacePart> m_Parts = new List<InterfacePart>();
-        [SerializeField] private bool m_Initilized = false;
+        private bool m_Initilized = false;
         private bool m_IsLocked = false;
 
 

@@ -22,13 +22,13 @@ namespace Isometric
         {
             m_Percent = percent;
             m_Key = "Animation Key";
-            Action = null;
+            Action = new UnityEvent();
         }
         public AnimationKey(float percent, string key_name)
         {
             m_Percent = percent;
             m_Key = key_name;
-            Action = null;
+            Action = new UnityEvent();
         }
 
         public void CallAction()

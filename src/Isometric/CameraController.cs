@@ -555,7 +555,7 @@ namespace Isometric
 
         public void SetTargetPosition(Vector2 target)
         {
-            this.UserInputModule.SetPosition(target);
+            this.UserInputModule.SetPosition(new Vector3(target.x, 0, target.y));
         }
 
         public void Play()

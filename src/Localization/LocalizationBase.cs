@@ -134,7 +134,9 @@ namespace Localization
 
 			list.Sort(comparer);
 
-			return list.FirstOrDefault().X;
+			// matches sort first: the first cell is a hit only if it sorts before an empty one
+			var first = list.FirstOrDefault();
+			return comparer.Compare(first, default(WordInfo)) < 0 ? first.X : -1;
 		}
 
 		private static WordInfo MatrixSelector(int x, int y, string source)
@@ -168,7 +170,7 @@ namespace Localization
 
 			private WordComparier(string original)
 			{
-				m_Regex = new Regex(string.Format(@"\w*{0}\w*", original), RegexOptions.IgnoreCase |
+				m_Regex = new Regex(string.Format(@"\w*{0}\w*", Regex.Escape(original)), RegexOptions.IgnoreCase |
 																		   RegexOptions.Compiled);
 			}
 

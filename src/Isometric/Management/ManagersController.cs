@@ -78,17 +78,17 @@ namespace Isometric.Management
 
         protected bool PushManager(MetaManager manager)
         {
-            if (m_TargetManager)
-            {
-                m_TargetManager.Unfocus();
-            }
-            else DeactivateManagers();
-
             if (manager && m_TargetManager == manager)
             {
                 Debug.LogWarningFormat("Sosi bibos, manager {0} uzhe tut.", manager);
                 return false;
             }
+
+            if (m_TargetManager)
+            {
+                m_TargetManager.Unfocus();
+            }
+            else DeactivateManagers();
 
             m_TargetManager = manager;
             m_TargetManager.Focus();
