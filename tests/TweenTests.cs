@@ -58,6 +58,11 @@ namespace Tests
                 length += (CTweenBezier3.CalculateBezierPoint(i / 2000f, start, control, goal) - CTweenBezier3.CalculateBezierPoint((i - 1) / 2000f, start, control, goal)).magnitude;
             Assert.Equal(length, bezier3.Length, 2);
             Assert.Equal(length, bezier3.InterpolatedLength, 1);
+            Assert.Equal(length, new CTweenBezier3(v => { }, () => start, control, goal, 1f).InterpolatedLength, 1);
+            // a path is sampled from the start to the goal
+            var path3 = CTweenBezier3.GetBezierPath(5, start, control, goal);
+            var path4 = CTweenBezier4.GetBezierPath(5, start, control, control, goal);
+            Assert.Equal((start, goal, start, goal), (path3[0], path3[4], path4[0], path4[4]));
             // a control point on an end gives the straight line; start and goal the same, the way out and back
             Assert.Equal(9.0, new CTweenBezier3(v => { }, () => start, goal, goal, 1f).Length, 4);
             Assert.Equal(5.0, new CTweenBezier3(v => { }, () => Vector3.zero, new Vector3(3, 4, 0), Vector3.zero, 1f).Length, 4);

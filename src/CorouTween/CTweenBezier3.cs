@@ -43,7 +43,7 @@ namespace CorouTween
 
 			for (int i = 0; i < quality; i++)
 			{
-				arr[i] = CalculateBezierPoint((1f/quality) * i, start, control, goal);	
+				arr[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control, goal);	
 			}
 
 			return arr;
@@ -109,7 +109,7 @@ namespace CorouTween
 
 				for (float t = step; t < 1d; t+=step)
 				{
-					total += (CurrentValue(t - step) - CurrentValue(t)).magnitude;
+					total += (CalculateBezierPoint(t - step, P0Getter(), Control, Goal) - CalculateBezierPoint(t, P0Getter(), Control, Goal)).magnitude;
 				}
 
 				return total;

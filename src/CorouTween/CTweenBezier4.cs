@@ -49,7 +49,7 @@ namespace CorouTween
 
 			for (int i = 0; i < quality; i++)
 			{
-				arr[i] = CalculateBezierPoint((1f/quality) * i, start, control0, control1, goal);	
+				arr[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control0, control1, goal);	
 			}
 
 			return arr;
