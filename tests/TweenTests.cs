@@ -318,6 +318,7 @@ namespace Tests
 
             // Finished tweens are destroyed with their owners, so a view plays again.
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<CTweener>());
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "COtweener");
             anchor.position = new Vector3(-2, 0, 0);
             moveView.Play();
             Play(0.6f);

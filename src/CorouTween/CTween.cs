@@ -204,7 +204,7 @@ namespace CorouTween {
 			Tweens.Remove(ID);
 
 			if (_Owner)
-				UnityEngine.Object.Destroy(_Owner);
+				UnityEngine.Object.Destroy(_Owner.gameObject);
 		}
 		
 		public static void Destroy(Guid id, bool complete = true)
