@@ -122,6 +122,17 @@ namespace Tests
             Assert.Equal(new[] { "clamp0", "pingpong0", "clamp1" }, loops);
             Assert.All(endless, t => Assert.True(t.IsTweening));
             Assert.Equal(new[] { 0, 0, 1, 1, 2, 2 }, endlessLoops);
+
+            // a loop reset and played again starts from its first loop
+            var again = new List<float>();
+            var looped = CTween.DoValue(1f, again.Add).SetLoopType(CTweenLoop.Clamp, 2).SetDeltaTime(() => 0.5f);
+            looped.SetDestroyOnComplete(false).Play();
+            Frames(6);
+            again.Clear();
+            looped.Reset();
+            looped.Play();
+            Frames(6);
+            Assert.Equal(new[] { 0f, .5f, 1f, .5f, 1f, 0f }, again);
         }
 
         [Fact]

@@ -689,6 +689,7 @@ namespace CorouTween
         {
             base.Reset();
             Timer = 0;
+            CurrentLoop = 0;
         }
     }
 }
