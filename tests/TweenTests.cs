@@ -160,6 +160,7 @@ namespace Tests
                 .Append(CTween.DoValue(0.2f, v => { }).SetOnComplete(() => at("s3")));
             Assert.Equal(0.7f, queue.Duration(), 4);
             Assert.Equal(0.4f, group.Duration(), 4);
+            Assert.Equal(0f, CTween.Group().Duration());
             Assert.Equal(0.5f, sequence.Duration(), 4);
             Assert.True(float.IsNaN(new CTweenQueue(CTween.Interval(1f), CTween.WaitWhile(() => true)).Duration()));
             Engine.Frame(1 / 60f);

@@ -94,7 +94,7 @@ namespace CorouTween
         public override float Duration()
         {
             return m_TweenGroup.Any(t => float.IsNaN(t.Duration())) ? 
-                base.Duration() : m_TweenGroup.Max(t => t.Duration());
+                base.Duration() : m_TweenGroup.Max(t => (float?)t.Duration()) ?? 0f;
         }
     }
 }
