@@ -260,12 +260,12 @@ namespace Tests
             Assert.True(stopwatch.IsCompleted);
             Assert.Equal(3, stopwatchTicks.Count);
             Assert.All(stopwatchTicks.Select((s, i) => s - 0.05 * (i + 1)), late => Assert.InRange(late, 0, 0.1));
-            // each tick takes the time gone from what is left; it ends when that rounds to zero
+            // each tick takes the time gone from what is left; it ends when none is left
             Assert.True(timer.IsCompleted);
-            Assert.Equal(2, timerTicks.Count);
             Assert.InRange(timerTicks[0], 0.5f, 0.7f);
-            Assert.InRange(timerTicks[1], 0.2f, 0.4f);
-            Assert.Equal(timerTicks[1], timer.RemainingDuration);
+            Assert.InRange(timerTicks[timerTicks.Count - 2], 0f, 0.4f);
+            Assert.InRange(timer.RemainingDuration, -0.4f, 0f);
+            Assert.Equal(timerTicks.Last(), timer.RemainingDuration);
         }
 
         [Fact]

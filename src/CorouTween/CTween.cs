@@ -119,7 +119,7 @@ namespace CorouTween {
 
 		public static bool GetTween(Guid id, out CTween tween)
 		{
-			tween = Empty;
+			tween = null;
 			if (Tweens.ContainsKey(id))
 			{
 				tween = Tweens[id];
@@ -307,6 +307,7 @@ namespace CorouTween {
 			{
 				base.Start();
 				m_StartTime = DateTime.Now;
+				m_CurrentLoop = 0;
 			}
 			protected override bool Validate()
 			{
@@ -362,7 +363,7 @@ namespace CorouTween {
 					m_StartTime = m_StartTime.Add(diff);
 					m_Duration -= (float)diff.TotalSeconds;
 					OnTimerTick.Invoke(m_Duration);
-					if (System.Math.Round(m_Duration) <= 0)
+					if (m_Duration <= 0)
 						return false;
 				}
 
