@@ -101,8 +101,7 @@ namespace CorouTween
         
         public CTween<T> AddListenerOnLoopComplete(Action<int> onComplete)
         {//остааля для совместимости с Dotween
-            OnLoopComplete = null;
-            OnLoopComplete = onComplete;
+            OnLoopComplete += onComplete;
             return this;
         }        
         
@@ -228,7 +227,6 @@ namespace CorouTween
         
         public CTween<T> SetEase(CTweenEase ease, float? overshoot = null, float? period = null)
         {
-            if (m_EaseType == ease) return this;
             if (overshoot.HasValue)
             {
                 SetOvershoot(overshoot.Value);
@@ -569,13 +567,13 @@ namespace CorouTween
             val /= .5f;
             if (val < 1)
             {
-                s *= (1.525f * overshoot);
+                s *= 1.525f;
 
                 return 0.5f * (val * val * ((s + 1) * val - s));
             }
 
             val -= 2;
-            s *= (1.525f * overshoot);
+            s *= 1.525f;
 
             return 0.5f * ((val) * val * ((s + 1) * val + s) + 2);
         }
