@@ -58,6 +58,11 @@ namespace Tests
                 length += (CTweenBezier3.CalculateBezierPoint(i / 2000f, start, control, goal) - CTweenBezier3.CalculateBezierPoint((i - 1) / 2000f, start, control, goal)).magnitude;
             Assert.Equal(length, bezier3.Length, 2);
             Assert.Equal(length, bezier3.InterpolatedLength, 1);
+            Assert.Equal(length, new CTweenBezier3(v => { }, () => start, control, goal, 1f).InterpolatedLength, 1);
+            // a path is sampled from the start to the goal
+            var path3 = CTweenBezier3.GetBezierPath(5, start, control, goal);
+            var path4 = CTweenBezier4.GetBezierPath(5, start, control, control, goal);
+            Assert.Equal((start, goal, start, goal), (path3[0], path3[4], path4[0], path4[4]));
             // a control point on an end gives the straight line; start and goal the same, the way out and back
             Assert.Equal(9.0, new CTweenBezier3(v => { }, () => start, goal, goal, 1f).Length, 4);
             Assert.Equal(5.0, new CTweenBezier3(v => { }, () => Vector3.zero, new Vector3(3, 4, 0), Vector3.zero, 1f).Length, 4);
@@ -117,6 +122,17 @@ namespace Tests
             Assert.Equal(new[] { "clamp0", "pingpong0", "clamp1" }, loops);
             Assert.All(endless, t => Assert.True(t.IsTweening));
             Assert.Equal(new[] { 0, 0, 1, 1, 2, 2 }, endlessLoops);
+
+            // a loop reset and played again starts from its first loop
+            var again = new List<float>();
+            var looped = CTween.DoValue(1f, again.Add).SetLoopType(CTweenLoop.Clamp, 2).SetDeltaTime(() => 0.5f);
+            looped.SetDestroyOnComplete(false).Play();
+            Frames(6);
+            again.Clear();
+            looped.Reset();
+            looped.Play();
+            Frames(6);
+            Assert.Equal(new[] { 0f, .5f, 1f, .5f, 1f, 0f }, again);
         }
 
         [Fact]
@@ -144,6 +160,7 @@ namespace Tests
                 .Append(CTween.DoValue(0.2f, v => { }).SetOnComplete(() => at("s3")));
             Assert.Equal(0.7f, queue.Duration(), 4);
             Assert.Equal(0.4f, group.Duration(), 4);
+            Assert.Equal(0f, CTween.Group().Duration());
             Assert.Equal(0.5f, sequence.Duration(), 4);
             Assert.True(float.IsNaN(new CTweenQueue(CTween.Interval(1f), CTween.WaitWhile(() => true)).Duration()));
             Engine.Frame(1 / 60f);
@@ -243,12 +260,12 @@ namespace Tests
             Assert.True(stopwatch.IsCompleted);
             Assert.Equal(3, stopwatchTicks.Count);
             Assert.All(stopwatchTicks.Select((s, i) => s - 0.05 * (i + 1)), late => Assert.InRange(late, 0, 0.1));
-            // each tick takes the time gone from what is left; it ends when that rounds to zero
+            // each tick takes the time gone from what is left; it ends when none is left
             Assert.True(timer.IsCompleted);
-            Assert.Equal(2, timerTicks.Count);
             Assert.InRange(timerTicks[0], 0.5f, 0.7f);
-            Assert.InRange(timerTicks[1], 0.2f, 0.4f);
-            Assert.Equal(timerTicks[1], timer.RemainingDuration);
+            Assert.InRange(timerTicks[timerTicks.Count - 2], 0f, 0.4f);
+            Assert.InRange(timer.RemainingDuration, -0.4f, 0f);
+            Assert.Equal(timerTicks.Last(), timer.RemainingDuration);
         }
 
         [Fact]
@@ -313,6 +330,7 @@ namespace Tests
 
             // Finished tweens are destroyed with their owners, so a view plays again.
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<CTweener>());
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "COtweener");
             anchor.position = new Vector3(-2, 0, 0);
             moveView.Play();
             Play(0.6f);
