@@ -227,6 +227,7 @@ namespace CorouTween
         
         public CTween<T> SetEase(CTweenEase ease, float? overshoot = null, float? period = null)
         {
+            if (m_EaseType == ease) return this;
             if (overshoot.HasValue)
             {
                 SetOvershoot(overshoot.Value);

@@ -83,6 +83,7 @@ namespace Interfaces
             if (m_SlideText)
                 m_ValueTextRect.anchoredPosition = value ? m_TextStartPos : m_TextEndPos;
             m_FadeGroup.alpha = value ? 1f : 0f;
+            m_Button.interactable = value;
         }
 
         public void ShowButtonImmediately()

@@ -344,6 +344,7 @@ namespace Interfaces
                     list.Remove(window);
                     list.Reverse();
                     m_Windows = new Stack<Window>(list);
+                    window.ActivationTween(false).Play();
                     return true;
                 }
             }
@@ -420,6 +421,7 @@ namespace Interfaces
         {
             OnTryPushWindow -= TryPushWindow;
             OnTryPopWindow -= TryPopWindow;
+            OnTryFindWindow -= Contains;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace MatchAudio{
             if (audioSource == null || audioSource.clip == null){
                 return;
             }
-            if (IsPlaying() && audioSource.isPlaying == false){
+            if (audioSource.time > 0f && audioSource.isPlaying == false){
                 audioSource.volume = GetGlobalVolume() * LocalVolume;
                 audioSource.UnPause();
             } else{

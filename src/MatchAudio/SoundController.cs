@@ -51,7 +51,7 @@ namespace MatchAudio
             clonedSource.Play();
 
 
-            Destroy(clonedSource.gameObject, 2f);
+            Destroy(clonedSource.gameObject, Duration());
         }
         public override void Stop()
         {

@@ -90,6 +90,7 @@ namespace Isometric.SceneManagement
 
         void OnDestroy()
         {
+            RemoteSettings.Updated -= RemoteSettings_Updated;
             var decoration_atlas_texture = m_StartScreenImage.sprite;
             m_StartScreenImage.sprite = null;
             Resources.UnloadAsset(decoration_atlas_texture.texture);
