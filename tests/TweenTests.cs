@@ -296,7 +296,7 @@ namespace Tests
             Assert.Equal((0.25f, Image.Type.Filled, Image.FillMethod.Horizontal, 1), (image.fillAmount, image.type, image.fillMethod, image.fillOrigin));
             var block = new MaterialPropertyBlock();
             renderer.GetPropertyBlock(block);
-            Assert.Equal((0.3f, Color.red), (block.GetColor("_Color").a, image.color));
+            Assert.Equal((new Color(1, 1, 1, 0.3f), Color.red), (block.GetColor("_Color"), image.color));
             image.DOFade(0.5f, 1f).Play();
             Play(1.05f);
             Assert.Equal((new Vector3(7, 8, 0), new Color(1, 0, 0, 0.5f)), (rect.localPosition, image.color));

@@ -151,6 +151,7 @@ namespace CorouTween.Extentions{
         public static CTween<Color> DOFade(this Renderer rend, float value, float duration, string key = "_Color"){
             MaterialPropertyBlock block = new MaterialPropertyBlock();
             rend.GetPropertyBlock(block);
+            if (block.isEmpty) block.SetColor(key, rend.sharedMaterial.GetColor(key));
             var vec = block.GetColor(key);
             vec.a = value;
             return Do(() => block.GetColor(key), (val) => { 
@@ -162,9 +163,10 @@ namespace CorouTween.Extentions{
         public static CTween<Color> DOFade(this Renderer rend, float from, float to, float duration, string key = "_Color"){
             MaterialPropertyBlock block = new MaterialPropertyBlock();
             rend.GetPropertyBlock(block);
-            var start_color = Color.white;
+            if (block.isEmpty) block.SetColor(key, rend.sharedMaterial.GetColor(key));
+            var start_color = block.GetColor(key);
             start_color.a = from;
-            var vec = Color.white;
+            var vec = start_color;
             vec.a = to;
             return Do(() => start_color, (val) => {
                 block.SetColor(key, val);

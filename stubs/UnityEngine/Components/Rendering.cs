@@ -1,5 +1,5 @@
-// Stand-in for Unity's rendering objects: Renderer (with its material property block),
-// SpriteRenderer, MaterialPropertyBlock, MeshFilter and Mesh (bounds only), Texture, Texture2D
+// Stand-in for Unity's rendering objects: Renderer (with its material property block and shared
+// material), SpriteRenderer, MaterialPropertyBlock, Material (colors only), MeshFilter and Mesh (bounds only), Texture, Texture2D
 // and Sprite (sizes and rects only), Font (its texture-rebuild callback) and Gizmos. They hold
 // state; nothing is drawn.
 using System.Collections.Generic;
@@ -23,6 +23,14 @@ namespace UnityEngine
             return m_Colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
         }
 
+        public bool isEmpty
+        {
+            get
+            {
+                return m_Colors.Count == 0;
+            }
+        }
+
         internal void CopyFrom(MaterialPropertyBlock other)
         {
             m_Colors.Clear();
@@ -33,9 +41,33 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A material's colors; a new one has the white "_Color" of Unity's default materials.</summary>
+    public sealed class Material : Object
+    {
+        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color> { { "_Color", Color.white } };
+
+        /// <summary>The color of that name, else clear black (0, 0, 0, 0).</summary>
+        public Color GetColor(string name)
+        {
+            Color value;
+            return m_Colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
+        }
+    }
+
     public class Renderer : Component
     {
         private readonly MaterialPropertyBlock m_PropertyBlock = new MaterialPropertyBlock();
+
+        [SerializeField]
+        private Material m_SharedMaterial = new Material();
+
+        public Material sharedMaterial
+        {
+            get
+            {
+                return m_SharedMaterial;
+            }
+        }
 
         /// <summary>Copies the values in the block into the renderer's own block.</summary>
         public void SetPropertyBlock(MaterialPropertyBlock properties)
