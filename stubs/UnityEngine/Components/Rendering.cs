@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering objects: Renderer (with its material property block and shared
-// material), SpriteRenderer, MaterialPropertyBlock, Material (colors only), MeshFilter and Mesh (bounds only), Texture, Texture2D
-// and Sprite (sizes and rects only), Font (its texture-rebuild callback) and Gizmos. They hold
-// state; nothing is drawn.
+// material), SpriteRenderer, MaterialPropertyBlock, Material (colors only), MeshFilter and Mesh
+// (bounds only), Texture, Texture2D and Sprite (sizes and rects only), Font (its texture-rebuild
+// callback) and Gizmos. They hold state; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,13 +44,17 @@ namespace UnityEngine
     /// <summary>A material's colors; a new one has the white "_Color" of Unity's default materials.</summary>
     public sealed class Material : Object
     {
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color> { { "_Color", Color.white } };
+        private readonly MaterialPropertyBlock m_Colors = new MaterialPropertyBlock();
+
+        public Material()
+        {
+            m_Colors.SetColor("_Color", Color.white);
+        }
 
         /// <summary>The color of that name, else clear black (0, 0, 0, 0).</summary>
         public Color GetColor(string name)
         {
-            Color value;
-            return m_Colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
+            return m_Colors.GetColor(name);
         }
     }
 
