@@ -63,8 +63,8 @@ namespace Interfaces
 
         public void SetActiveInterfaces(params Type[] interface_types)
         {
-            var news = new List<InterfaceElement>(m_Visible);
-            m_Visible = interface_types.Intersect(m_AvilibleTypes).Select(s_t => m_AllParts.Find(part => part.GetType() == s_t));
+            var prev_visible = new List<InterfaceElement>(m_Visible);
+            m_Visible = interface_types.Intersect(m_AvilibleTypes).Select(type => m_AllParts.Find(part => part.GetType() == type));
 
             var to_hide = m_AllParts.Except(m_Visible).Except(m_Hidden);
             m_Hidden = m_AllParts.Except(m_Visible);
@@ -72,9 +72,9 @@ namespace Interfaces
             Hide(to_hide);
             GroupAndSort(m_Visible);
             SetPositions(to_hide);
-            Show(m_Visible.Except(news));
+            Show(m_Visible.Except(prev_visible));
 
-            SlidePositions(news.Except(to_hide));
+            SlidePositions(prev_visible.Except(to_hide));
         }
 
         private void UpdateInterfacePosition(IEnumerable<InterfaceElement> parts)
