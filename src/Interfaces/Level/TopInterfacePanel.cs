@@ -15,8 +15,8 @@ namespace Interfaces.Level
         public override void Initilize()
         {
             base.Initilize();
-            foreach (var i in m_Panels)
-                i.Initilize();
+            foreach (var panel in m_Panels)
+                panel.Initilize();
         }
 
         protected override CTween ShowTween()
