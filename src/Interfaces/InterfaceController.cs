@@ -52,8 +52,7 @@ namespace Interfaces
         [ButtonGroup]
         public void SetDefaultStatement()
         {
-            Type[] defs = m_DefaultInterfaceStatement.GetInterfaces();
-            SetActiveInterfaces(defs);
+            SetActiveInterfaces(m_DefaultInterfaceStatement.GetInterfaces());
         }
 
         [ButtonGroup]
