@@ -79,9 +79,9 @@ namespace Interfaces
                 {
                     list.Remove(callback);
                     m_Callbacks[type] = delegate { };
-                    foreach (var l in list)
+                    foreach (var listener in list)
                     {
-                        m_Callbacks[type] += l as Callback;
+                        m_Callbacks[type] += listener as Callback;
                     }
                 }
             }
