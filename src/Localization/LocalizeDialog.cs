@@ -41,7 +41,7 @@ public class LocalizeDialog : LocalizationBase<LocalizeDialog, LocalizeDialog.St
 		{
 			// Text is fetched at each conversion, so it follows the current device language index,
 			// and "<comma>" markers become commas.
-			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace("<comma>", ",") ;
+			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace(CommaKey, CommaValue) ;
 		}
 	}
 

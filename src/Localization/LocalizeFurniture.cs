@@ -41,7 +41,7 @@ public class LocalizeFurniture : LocalizationBase<LocalizeFurniture, LocalizeFur
 		{
 			// A null String throws here on the m_Key access; otherwise the text for the device
 			// language comes back with "<comma>" turned into ",".
-			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace("<comma>", ",") ;
+			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace(CommaKey, CommaValue) ;
 		}
 	}
 

@@ -41,7 +41,7 @@ public class LocalizeMain : LocalizationBase<LocalizeMain, LocalizeMain.String >
 		{
 			// Looks up the key at the device language index, then restores each "<comma>"
 			// placeholder as a real comma.
-			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace("<comma>", ",") ;
+			return GetLocalizedText(local_string.m_Key, GetDeviceLangIndex()).Replace(CommaKey, CommaValue) ;
 		}
 	}
 
