@@ -14,46 +14,44 @@ namespace Localization
 				return;
 			}
 
-			List<LocalizedText> m_TrackingList;
-			m_Tracked.TryGetValue(t.font, out m_TrackingList);
+			List<LocalizedText> tracking_list;
+			m_Tracked.TryGetValue(t.font, out tracking_list);
 
-			if (m_TrackingList == null)
+			if (tracking_list == null)
 			{
-				m_TrackingList = new List<LocalizedText>();
+				tracking_list = new List<LocalizedText>();
 
-				m_Tracked.Add(t.font, m_TrackingList);
+				m_Tracked.Add(t.font, tracking_list);
 
-				Font font = t.font;
-
-				font.textureRebuildCallback += RebuildForFont(t.font);
+				t.font.textureRebuildCallback += RebuildForFont(t.font);
 			}
 
-			for (int i = 0; i < m_TrackingList.Count; i++)
+			for (int i = 0; i < tracking_list.Count; i++)
 			{
-				if (m_TrackingList[i] == t)
+				if (tracking_list[i] == t)
 				{
 					return;
 				}
 			}
 
-			m_TrackingList.Add(t);
+			tracking_list.Add(t);
 		}
 
 		private static Font.FontTextureRebuildCallback RebuildForFont(Font f)
 		{
 			return delegate
 			{
-				List<LocalizedText> text;
-				m_Tracked.TryGetValue(f, out text);
+				List<LocalizedText> texts;
+				m_Tracked.TryGetValue(f, out texts);
 
-				if (text == null)
+				if (texts == null)
 				{
 					return;
 				}
 
-				for (int i = 0; i < text.Count; i++)
+				for (int i = 0; i < texts.Count; i++)
 				{
-					text[i].FontTextureChanged();
+					texts[i].FontTextureChanged();
 				}
 			};
 		}
@@ -65,15 +63,15 @@ namespace Localization
 				return;
 			}
 
-			List<LocalizedText> m_TrackingList;
-			m_Tracked.TryGetValue(t.font, out m_TrackingList);
+			List<LocalizedText> tracking_list;
+			m_Tracked.TryGetValue(t.font, out tracking_list);
 
-			if (m_TrackingList == null)
+			if (tracking_list == null)
 			{
 				return;
 			}
 
-			m_TrackingList.Remove(t);
+			tracking_list.Remove(t);
 		}
 	}
 }
