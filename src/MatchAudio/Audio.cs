@@ -37,11 +37,11 @@ namespace MatchAudio{
             }
         }
         public virtual BaseAudio GetAudio(string name){
-            var s = Base_audio_list.FirstOrDefault(x => x.gameObject.name == name);
-            if (s == null){
-                s = null;
+            var audio = Base_audio_list.FirstOrDefault(x => x.gameObject.name == name);
+            if (audio == null){
+                audio = null;
             }
-            return s;
+            return audio;
         }
         protected virtual bool ContainsAudio(BaseAudio audio){
             return Base_audio_list.Contains(audio);
@@ -113,18 +113,18 @@ namespace MatchAudio{
                 }
             }
             public MusicController GetMusic(string name){
-                var s = Music_List.FirstOrDefault(x => x.gameObject.name == name);
-                if (s == null){
-                    s = null;
+                var music = Music_List.FirstOrDefault(x => x.gameObject.name == name);
+                if (music == null){
+                    music = null;
                 }
-                return s;
+                return music;
             }
             public MusicController GetMusicByType(MusicType musicType){
-                var s = Music_List.FirstOrDefault(x => x.GetMusicType == musicType);
-                if (s == null){
-                    s = null;
+                var music = Music_List.FirstOrDefault(x => x.GetMusicType == musicType);
+                if (music == null){
+                    music = null;
                 }
-                return s;
+                return music;
             }
 
 
