@@ -38,16 +38,16 @@ public static class TimeHelper
 
     public static string ConvertToDate(this int seconds)
     {
-        int ms, m, h, d;
-        ConvertToDate(seconds, out ms, out m, out h, out d);
+        int s, m, h, d;
+        ConvertToDate(seconds, out s, out m, out h, out d);
         // Leading parts are dropped when they are zero: 90061 gives 1:01:01:01, 3661 gives
         // 01:01:01 and 61 gives 01:01.
-        return string.Format((d > 0 ? "{0:0}:" : string.Empty) + (h > 0 || d > 0 ? "{1:00}:" : string.Empty) + "{2:00}:{3:00}", d, h, m, ms);
+        return string.Format((d > 0 ? "{0:0}:" : string.Empty) + (h > 0 || d > 0 ? "{1:00}:" : string.Empty) + "{2:00}:{3:00}", d, h, m, s);
     }
     public static string ConvertToDateLocalize(this int seconds)
     {
-        int ms, m, h, d;
-        ConvertToDate(seconds, out ms, out m, out h, out d);
+        int s, m, h, d;
+        ConvertToDate(seconds, out s, out m, out h, out d);
         List<string> text = new List<string>();
         // At most two parts are shown: days and hours when days are present, hours and minutes
         // when only hours are, otherwise minutes and seconds.
@@ -65,7 +65,7 @@ public static class TimeHelper
         }
         if (h == 0 && d == 0)
         {
-            text.Add(string.Format("{0:00с}", ms));
+            text.Add(string.Format("{0:00с}", s));
         }
         return string.Join(" ", text.ToArray());
     }
@@ -85,10 +85,10 @@ public static class TimeHelper
     /// </summary>
     public static int GetNowTime()
     {
-        DateTime n = DateTime.Now;
+        DateTime now = DateTime.Now;
         // Uses local time counted from the start of the year. At midnight on the year's first day
         // it returns 86400, because DayOfYear starts at 1.
-        return n.Second + n.Minute * 60 + n.Hour * 3600 + n.DayOfYear * 60 * 60 * 24;
+        return now.Second + now.Minute * ToSeconds.Minute + now.Hour * ToSeconds.Hour + now.DayOfYear * ToSeconds.Day;
     }
 
     public static class ToSeconds
