@@ -30,9 +30,9 @@ public static class BinarySerializer
         return some_class;
     }
 
-    public static T LoadPreferencesBase64<T>(string pref_name) where T : new()
+    public static T LoadPreferencesBase64<T>(string server_data) where T : new()
     {
-        T some_class = BinaryDeserializeBase64<T>(pref_name);
+        T some_class = BinaryDeserializeBase64<T>(server_data);
 
         if (some_class == null)
         {
@@ -116,7 +116,7 @@ public static class BinarySerializer
     public static T BinaryDeserializeBase64<T>(string server_data) where T : new()
     {
         byte[] bytes = Convert.FromBase64String(server_data);
-        BinaryFormatter f = new BinaryFormatter { Binder = new SavedTypesBinder() };
+        BinaryFormatter bf = new BinaryFormatter { Binder = new SavedTypesBinder() };
         T some_class = new T();
         using (var serializationStream = new MemoryStream(bytes))
         {
@@ -125,7 +125,7 @@ public static class BinarySerializer
                 // Fix: If we skip this, we will get "BinaryFormatter failed to Deserialize. The serialization stream contains no inner elements."
                 serializationStream.Seek(0, SeekOrigin.Begin);
 
-                some_class = (T)f.Deserialize(serializationStream);
+                some_class = (T)bf.Deserialize(serializationStream);
             }
             catch (System.Runtime.Serialization.SerializationException e)
             {
