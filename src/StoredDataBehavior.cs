@@ -38,11 +38,11 @@ public abstract class StoredDataBehavior : MonoBehaviour, IStoredData
                                                                                BindingFlags.Public   | 
                                                                                BindingFlags.NonPublic).ToDictionary(f => f.Name, f => f);
 
-        foreach (var repo in repository.Fields)
+        foreach (var field_data in repository.Fields)
         {
-            if (cached_fields.ContainsKey(repo.FieldName))
+            if (cached_fields.ContainsKey(field_data.FieldName))
             {
-                cached_fields[repo.FieldName].SetValue(this, repo.Value);
+                cached_fields[field_data.FieldName].SetValue(this, field_data.Value);
             }
         }
     }
