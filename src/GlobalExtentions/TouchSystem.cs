@@ -52,11 +52,11 @@ namespace GlobalExtentions
         public event Action OnDoubleClick = () => { };
         #endregion
 
-        public TouchSystem(Camera targetCamera, bool autoReset, float breakDelay, Predicate<RectTransform> blockUIMatch = null)
+        public TouchSystem(Camera targetCamera, bool autoReset, float doubleTapDelay, Predicate<RectTransform> blockUIMatch = null)
         {
             TargetCamera = targetCamera;
             AutoReset = autoReset;
-            DoubleTapDelay = breakDelay;
+            DoubleTapDelay = doubleTapDelay;
             BlockUIMatch = blockUIMatch;
         }
 
