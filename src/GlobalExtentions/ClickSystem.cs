@@ -281,18 +281,18 @@ namespace GlobalExtentions
                     // Scores are in Up, Right, Down, Left order, and the largest wins; ties keep
                     // the earlier direction. Movement (3,-4) normalizes to (0.6,-0.8), giving
                     // scores -0.8, 0.6, 0.8 and -0.6, so Down is chosen.
-                    var arr = new float[] { normalized.y, normalized.x, -normalized.y, -normalized.x };
+                    var scores = new float[] { normalized.y, normalized.x, -normalized.y, -normalized.x };
 
-                    int max = 0;
-                    for (int i = 1; i < arr.Length; i++)
+                    int best = 0;
+                    for (int i = 1; i < scores.Length; i++)
                     {
-                        if (arr[max] < arr[i])
+                        if (scores[best] < scores[i])
                         {
-                            max = i;
+                            best = i;
                         }
                     }
 
-                    OnSwipeDir?.Invoke((SwipeDirection)max);
+                    OnSwipeDir?.Invoke((SwipeDirection)best);
                     OnSwipeVec?.Invoke(normalized);
                 }
             }
