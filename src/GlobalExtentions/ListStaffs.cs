@@ -12,22 +12,22 @@ namespace GlobalExtentions
 
 		public static void RemoveAndDo<T>(this List<T> list, T obj, Action<T> doWithAbove) where T : class, new()
 		{
-			var temp = list.IndexOf(obj) + 1;
+			var firstAbove = list.IndexOf(obj) + 1;
 			
-			list.GetRange(temp, list.Count - temp).ForEach(o => doWithAbove(o));
+			list.GetRange(firstAbove, list.Count - firstAbove).ForEach(o => doWithAbove(o));
 
 			list.Remove(obj);
 		}
 		
 		public static void RemoveRangeAndDo<T>(this List<T> list, T obj,  Action<T> doWithAbove) where T : class, new()
 		{
-			var temp = list.IndexOf(obj) + 1;
+			var firstAbove = list.IndexOf(obj) + 1;
 			
-			list.GetRange(temp, list.Count - temp).ForEach(o => doWithAbove(o));
+			list.GetRange(firstAbove, list.Count - firstAbove).ForEach(o => doWithAbove(o));
 
-			if (temp > 0)
+			if (firstAbove > 0)
 			{
-				list.RemoveRange(temp - 1, list.Count - temp + 1);
+				list.RemoveRange(firstAbove - 1, list.Count - firstAbove + 1);
 			}
 		}
 	}
