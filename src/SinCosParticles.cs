@@ -60,15 +60,15 @@ public class SinCosParticles : MonoBehaviour
         float step = 1f / quality;
 
         float time = 0;
-        float value = 0;
+        float phase = 0;
         for (int i = 0; i < keyframesLenght; i++)
         {
             // Example: with quality 10, sample i sits at phase i*PI/10 plus bias, so each
             // waveCount unit covers half a sine cycle.
             time = step * i * Mathf.PI;
-            value = step * i * Mathf.PI + bias;
-            vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(value) * mAmpl * Attenuation(i, keyframesLenght));
-            vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(value) * mAmpl * Attenuation(i, keyframesLenght));
+            phase = step * i * Mathf.PI + bias;
+            vecsSin[i] = new Keyframe(time * mLeng, Mathf.Sin(phase) * mAmpl * Attenuation(i, keyframesLenght));
+            vecsCos[i] = new Keyframe(time * mLeng, Mathf.Cos(phase) * mAmpl * Attenuation(i, keyframesLenght));
         }
 
         sinCurve = new AnimationCurve(vecsSin);
