@@ -91,7 +91,7 @@ public class SinCosParticles : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        Vector3 p2;
+        Vector3 end;
         if (sin)
         {
             Gizmos.color = Color.red;
@@ -101,9 +101,9 @@ public class SinCosParticles : MonoBehaviour
             {
                 if (sin)
                 {
-                    var v1 = new Vector3(vecsSin[i - 1].time, vecsSin[i - 1].value);
-                    p2 = new Vector3(vecsSin[i].time, vecsSin[i].value);
-                    Gizmos.DrawLine(v1, p2);
+                    var start = new Vector3(vecsSin[i - 1].time, vecsSin[i - 1].value);
+                    end = new Vector3(vecsSin[i].time, vecsSin[i].value);
+                    Gizmos.DrawLine(start, end);
                 }
 
             }
@@ -115,9 +115,9 @@ public class SinCosParticles : MonoBehaviour
             {
                 if (cos)
                 {
-                    var v1 = new Vector3(vecsCos[i - 1].time, vecsCos[i - 1].value);
-                    p2 = new Vector3(vecsCos[i].time, vecsCos[i].value);
-                    Gizmos.DrawLine(v1, p2);
+                    var start = new Vector3(vecsCos[i - 1].time, vecsCos[i - 1].value);
+                    end = new Vector3(vecsCos[i].time, vecsCos[i].value);
+                    Gizmos.DrawLine(start, end);
                 }
             }
         }
