@@ -146,18 +146,18 @@ public class ClickerController : MonoBehaviour
     {
         target.SetActive(true);
 
-        var Group = target.GetComponent<CanvasGroup>();
-        var Rect = target.GetComponent<RectTransform>();
+        var canvas_group = target.GetComponent<CanvasGroup>();
+        var rect_transform = target.GetComponent<RectTransform>();
 
-        var tween_1 = new CTweenFloat(() => 0, (val) => Group.alpha = val, 1, 0.3f)
+        var tween_1 = new CTweenFloat(() => 0, (val) => canvas_group.alpha = val, 1, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
-        tween_1.SetOnStart(() => Group.alpha = 0);
+        tween_1.SetOnStart(() => canvas_group.alpha = 0);
 
-        var tween_2 = new CTweenVector3(() => (Vector3.one * 0.5f), (vec) => Rect.localScale = vec, Vector3.one, 0.3f)
+        var tween_2 = new CTweenVector3(() => (Vector3.one * 0.5f), (vec) => rect_transform.localScale = vec, Vector3.one, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
-        tween_2.SetOnStart(() => Rect.localScale = Vector3.zero);
+        tween_2.SetOnStart(() => rect_transform.localScale = Vector3.zero);
 
 
         return new CTweenGroup(tween_1, tween_2);
@@ -165,14 +165,14 @@ public class ClickerController : MonoBehaviour
 
     private CTween CloseTween(GameObject target)
     {
-        var Group = target.GetComponent<CanvasGroup>();
-        var Rect = target.GetComponent<RectTransform>();
+        var canvas_group = target.GetComponent<CanvasGroup>();
+        var rect_transform = target.GetComponent<RectTransform>();
 
-        var tween_1 = new CTweenFloat(() => 1, (val) => Group.alpha = val, 0, 0.3f)
+        var tween_1 = new CTweenFloat(() => 1, (val) => canvas_group.alpha = val, 0, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
 
-        var tween_2 = new CTweenVector3(() => Vector3.one, (vec) => Rect.localScale = vec, Vector3.one * 0.5f, 0.3f)
+        var tween_2 = new CTweenVector3(() => Vector3.one, (vec) => rect_transform.localScale = vec, Vector3.one * 0.5f, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
 
