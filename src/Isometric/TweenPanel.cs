@@ -72,7 +72,7 @@ namespace Isometric
             float x = 0, y = 0;
             if (direction == MoveDirection.Right || direction == MoveDirection.Left)
             {
-                x = ((m_CanvasRect.rect.width / 2) + (Rect.rect.width / 2)) * ((int)direction == 0 ? -1 : 1);
+                x = ((m_CanvasRect.rect.width / 2) + (Rect.rect.width / 2)) * (direction == MoveDirection.Left ? -1 : 1);
                 y = m_Position.y;
             }
             else
