@@ -16,8 +16,7 @@ namespace Isometric.SceneManagement
 
         protected override AsyncOperation LoadSceneOperation(int build_index, LoadSceneMode mode)
         {
-            var operation = SceneManager.LoadSceneAsync(build_index, mode);
-            return operation;
+            return SceneManager.LoadSceneAsync(build_index, mode);
         }
 
         protected override void UnloadScene(Scene scene)
