@@ -91,9 +91,9 @@ namespace Isometric.SceneManagement
         void OnDestroy()
         {
             RemoteSettings.Updated -= RemoteSettings_Updated;
-            var decoration_atlas_texture = m_StartScreenImage.sprite;
+            var start_screen_sprite = m_StartScreenImage.sprite;
             m_StartScreenImage.sprite = null;
-            Resources.UnloadAsset(decoration_atlas_texture.texture);
+            Resources.UnloadAsset(start_screen_sprite.texture);
         }
     }
 }
