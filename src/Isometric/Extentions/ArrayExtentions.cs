@@ -11,7 +11,7 @@ namespace Isometric.Extentions
         /// </summary>
         public static bool IsNullOrEmpty(this ICollection collection)
         {
-            return collection == null || collection.Count == 0f;
+            return collection == null || collection.Count == 0;
         }
 
         /// <summary>
