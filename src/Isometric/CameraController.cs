@@ -40,7 +40,7 @@ namespace Isometric
             private bool _IsMoving = false;
 
             public event System.Action<Vector3> OnPositionChange = (Vector3 vec) => { };
-            public event System.Action<float> OnZoomChange = (float vec) => { };
+            public event System.Action<float> OnZoomChange = (float zoom) => { };
 
             public float TargetZoom
             {
