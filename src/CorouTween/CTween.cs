@@ -230,9 +230,9 @@ namespace CorouTween {
 			OnComplete = onComplete;
 			return this;
 		}
-		public CTween AddListenerOnStart(Action onComplete)
+		public CTween AddListenerOnStart(Action onStart)
 		{
-			OnStart += onComplete;
+			OnStart += onStart;
 			return this;
 		}
 		public CTween AddListenerOnComplete(Action onComplete)
@@ -259,16 +259,16 @@ namespace CorouTween {
 		public static CTween<float> Do(Func<float> getter, Action<float> setter, float value, float duration) => new CTweenFloat(getter, setter, value, duration);
 		public static CTween<float> Do(float start, float goal, float duration, Action<float> setter) => new CTweenFloat(()=>start, setter, goal, duration);
 		public static CTween<Vector3> Do(Func<Vector3> getter, Action<Vector3> setter, Vector3 value, float duration) => new CTweenVector3(getter, setter, value, duration);
-		public static CTween<Vector3> Do(Vector3 getter, Vector3 value, float duration, Action<Vector3> setter) => new CTweenVector3(()=>getter, setter, value, duration);
+		public static CTween<Vector3> Do(Vector3 start, Vector3 value, float duration, Action<Vector3> setter) => new CTweenVector3(()=>start, setter, value, duration);
 		public static CTween<float> DoValue(float duration, Action<float> setter)=> new CTweenFloat(()=>0, setter, 1, duration);
 		public static CTween<float> DoValueInvert(float duration, Action<float> setter)=>new CTweenFloat(()=>1, setter, 0, duration);
 		public static CTween<float> DoBezier(Vector3 p0, Vector3 p1, Vector3 p2, float duration, Action<Vector3> setter) => DoValue(duration, t => setter.Invoke(CTweenBezier3.CalculateBezierPoint(t, p0, p1, p2)));
 		public static CTween<float> DoBezier(Vector2 p0, Vector2 p1, Vector2 p2, float duration, Action<Vector2> setter) => DoValue(duration, t => setter.Invoke(CTweenBezier3.CalculateBezierPoint(t, p0, p1, p2)));
 		public static CTween<float> DoBezier(Vector2 p0, Vector2 p1, Vector2 p2, float duration, Action<Vector2> setter, Action<float> z_rot) => DoValue(duration, (t) => {
-			var til_value = CTweenBezier3.CalculateBezierPoint(t, p0, p1, p2);
+			var point = CTweenBezier3.CalculateBezierPoint(t, p0, p1, p2);
 			var next = CTweenBezier3.CalculateBezierPoint(t + 0.01f, p0, p1, p2);
-			setter(til_value);
-			z_rot(GetAngleFromDirection(next - til_value));
+			setter(point);
+			z_rot(GetAngleFromDirection(next - point));
 		});
 
 		/// <summary>
@@ -291,17 +291,17 @@ namespace CorouTween {
 		public class RealStopwatch : CTween
 		{
 			private DateTime m_StartTime;
-			private float m_Duration;
+			private float m_TickInterval;
 			private int? LoopsCount;
 			private int m_CurrentLoop;
 
 			public RealStopwatch(float tick_interval, int? loops_count)
 			{
-				m_Duration = tick_interval;
+				m_TickInterval = tick_interval;
 				LoopsCount = loops_count;
 			}
 
-			public event Action<double> OnTimerTick = (loop) => { };
+			public event Action<double> OnTimerTick = (elapsed) => { };
 
 			protected override void Start()
 			{
@@ -313,7 +313,7 @@ namespace CorouTween {
 			{
 				var diff = DateTime.Now - m_StartTime;
 
-				if (diff.TotalSeconds >= m_Duration * (m_CurrentLoop + 1))
+				if (diff.TotalSeconds >= m_TickInterval * (m_CurrentLoop + 1))
 				{
 					m_CurrentLoop++;
 					OnTimerTick.Invoke(diff.TotalSeconds);
