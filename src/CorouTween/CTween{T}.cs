@@ -43,7 +43,7 @@ namespace CorouTween
         protected Func<T> Getter = () => default;
 
         [ShowInInspector, SerializeField]
-        protected Action<T> Setter = def => { };
+        protected Action<T> Setter = val => { };
 
         /// <summary>
         /// Начальное значение твина
