@@ -37,8 +37,7 @@ namespace CorouTween
             
             foreach (var t in m_TweenQueue)
             {
-                var flag = t.MoveNext();
-                if (flag)
+                if (t.MoveNext())
                     return true;
             }
 
