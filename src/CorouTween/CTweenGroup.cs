@@ -23,11 +23,11 @@ namespace CorouTween
 
         protected override bool Validate()
         {
-            var flag = false;
+            var anyRunning = false;
             foreach (var t in m_TweenGroup)
                 if (t.MoveNext())
-                    flag = true;
-            return flag;
+                    anyRunning = true;
+            return anyRunning;
         }
 
         public CTweenGroup Join(CTween tween)
@@ -58,16 +58,16 @@ namespace CorouTween
             return this;
         }
 
-        public static CTweenGroup operator +(CTweenGroup queue, CTween tween)
+        public static CTweenGroup operator +(CTweenGroup group, CTween tween)
         {
-            queue.Join(tween);
-            return queue;
+            group.Join(tween);
+            return group;
         }
         
-        public static CTweenGroup operator +(CTweenGroup queue, ICollection<CTween> tweens)
+        public static CTweenGroup operator +(CTweenGroup group, ICollection<CTween> tweens)
         {
-            queue.Join(tweens);
-            return queue;
+            group.Join(tweens);
+            return group;
         }
 
         /// <summary>
