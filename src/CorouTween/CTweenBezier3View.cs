@@ -50,9 +50,9 @@ namespace CorouTween
 
 			for (float t = step; t <= 1; t += step)
 			{
-				var allast = CTweenBezier3.CalculateBezierPoint(t - step, Points[0], Points[1], Points[2]);
+				var previous = CTweenBezier3.CalculateBezierPoint(t - step, Points[0], Points[1], Points[2]);
 				var current = CTweenBezier3.CalculateBezierPoint(t, Points[0], Points[1], Points[2]);
-				Gizmos.DrawLine(allast, current);
+				Gizmos.DrawLine(previous, current);
 			}
 		}
 	}

@@ -39,9 +39,9 @@ namespace CorouTween
 
 			for (float t = step; t <= 1; t += step)
 			{
-				var allast = CTweenBezier4.CalculateBezierPoint(t - step, Points[0], Points[1], Points[2], Points[3]);
+				var previous = CTweenBezier4.CalculateBezierPoint(t - step, Points[0], Points[1], Points[2], Points[3]);
 				var current = CTweenBezier4.CalculateBezierPoint(t, Points[0], Points[1], Points[2], Points[3]);
-				Gizmos.DrawLine(allast, current);
+				Gizmos.DrawLine(previous, current);
 			}
 		}
 	}
