@@ -32,8 +32,7 @@ namespace CorouTween
 			float u = 1 - t;
 			float tt = t * t;
 			float uu = u * u;
-			Vector3 pos = ((uu * start) + (2 * t * u * control)) + (tt * goal);
-			return pos;
+			return ((uu * start) + (2 * t * u * control)) + (tt * goal);
 		}
 
 		public static Vector3[] GetBezierPath(int quality, Vector3 start, Vector3 control, Vector3 goal)
