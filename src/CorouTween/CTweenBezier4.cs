@@ -6,7 +6,7 @@ namespace CorouTween
 	{
 		private Vector3 StartP;
 		private Vector3 Control0;
-		private Vector3 Control2;
+		private Vector3 Control1;
 		private Vector3 Goal;
 
 		private System.Func<Vector3> P0Getter = () => Vector3.zero;
@@ -15,7 +15,7 @@ namespace CorouTween
 		{
 			P0Getter = start;
 			Control0 = control0;
-			Control2 = control1;
+			Control1 = control1;
 			Goal = goal;
 		}
 
@@ -25,21 +25,19 @@ namespace CorouTween
 		}
 		protected override Vector3 CurrentValue(float percent)
 		{
-			return CalculateBezierPoint(EaseMethod.Invoke(percent), StartP, Control0, Control2, Goal);
+			return CalculateBezierPoint(EaseMethod.Invoke(percent), StartP, Control0, Control1, Goal);
 		}
 
 		public static Vector3 CalculateBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3)
 		{
 			float u = 1 - t;
-			float td = t * t;
-			float tri = td * t;
+			float tt = t * t;
+			float ttt = tt * t;
 
-			Vector3 point = (u * u * u) * p0 +
+			return (u * u * u) * p0 +
 					3f * (u * u) * t * p1 +
-					3f * (td) * u * p2 +
-					tri * p3;
-
-			return point;
+					3f * (tt) * u * p2 +
+					ttt * p3;
 		}
 
 		public static Vector3[] GetBezierPath(int quality, Vector3 start, Vector3 control0, Vector3 control1, Vector3 goal) 
