@@ -14,12 +14,12 @@ namespace CorouTween {
 	}
 	public class CTweenWaitUntilPredicate : CTween
 	{
-		protected Func<bool> ContinuePredicate = () => false;
+		protected Func<bool> StopPredicate = () => false;
 		public CTweenWaitUntilPredicate(Func<bool> predicate)
 		{
-			ContinuePredicate = predicate;
+			StopPredicate = predicate;
 		}
 
-		protected override bool Validate() => !ContinuePredicate.Invoke();
+		protected override bool Validate() => !StopPredicate.Invoke();
 	}
 }
