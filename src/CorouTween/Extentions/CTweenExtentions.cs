@@ -98,28 +98,20 @@ namespace CorouTween.Extentions{
 
 
         public static CTween<float> DOFade(this CanvasGroup cg, float value, float duration){
-            var alpha = cg.alpha;
-            alpha     = value;
-            return Do(() => cg.alpha, (val) => cg.alpha = val, alpha, duration);
+            return Do(() => cg.alpha, (val) => cg.alpha = val, value, duration);
         }
 
         public static CTween<float> DOFade(this CanvasGroup cg, float from, float to, float duration){
-            var start_color = cg.alpha;
-            start_color     = from;
-            var alpha       = cg.alpha;
-            alpha           = to;
-            return Do(() => start_color, (val) => cg.alpha = val, alpha, duration);
+            return Do(() => from, (val) => cg.alpha = val, to, duration);
         }
         public static CTween<float> DOFill(this Image image, System.Func<float> from, float to, float duration, Image.FillMethod fill_method, int fill_origin = 0){
-            CTween<float> tween = null;
             if (!image){
-                return tween;
+                return null;
             }
             image.type       = Image.Type.Filled;
             image.fillMethod = fill_method;
             image.fillOrigin = fill_origin;
-            tween            = Do(from, (val) => image.fillAmount=val, to, duration);
-            return tween;
+            return Do(from, (val) => image.fillAmount=val, to, duration);
         }
         public static CTween<float> DOFill(this Image image, float from, float to, float duration, Image.FillMethod fill_method, int fill_origin = 0){
             return image.DOFill(()=>from, to, duration, fill_method, fill_origin);
