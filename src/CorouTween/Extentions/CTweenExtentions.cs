@@ -83,17 +83,17 @@ namespace CorouTween.Extentions{
         }
 
         public static CTween<Color> DOFade(this Image image, float value, float duration){
-            var vec = image.color;
-            vec.a = value;
-            return Do(() => image.color, (val) => image.color = val, vec, duration);
+            var end_color = image.color;
+            end_color.a = value;
+            return Do(() => image.color, (val) => image.color = val, end_color, duration);
         }
 
         public static CTween<Color> DOFade(this Image image, float from, float to, float duration){
             var start_color = image.color;
             start_color.a = from;
-            var vec = image.color;
-            vec.a = to;
-            return Do(() => start_color, (val) => image.color = val, vec, duration);
+            var end_color = image.color;
+            end_color.a = to;
+            return Do(() => start_color, (val) => image.color = val, end_color, duration);
         }
 
 
@@ -136,20 +136,20 @@ namespace CorouTween.Extentions{
         public static CTween<Color> DOFill(this Image image, float from, float to, float duration){
             var start_color = image.color;
             start_color.a = from;
-            var vec = image.color;
-            vec.a = to;
-            return Do(() => start_color, (val) => image.color = val, vec, duration);
+            var end_color = image.color;
+            end_color.a = to;
+            return Do(() => start_color, (val) => image.color = val, end_color, duration);
         }
         public static CTween<Color> DOFade(this Renderer rend, float value, float duration, string key = "_Color"){
             MaterialPropertyBlock block = new MaterialPropertyBlock();
             rend.GetPropertyBlock(block);
             if (block.isEmpty) block.SetColor(key, rend.sharedMaterial.GetColor(key));
-            var vec = block.GetColor(key);
-            vec.a = value;
+            var end_color = block.GetColor(key);
+            end_color.a = value;
             return Do(() => block.GetColor(key), (val) => { 
                 block.SetColor(key, val);
                 rend.SetPropertyBlock(block);
-            }, vec, duration);
+            }, end_color, duration);
         }
 
         public static CTween<Color> DOFade(this Renderer rend, float from, float to, float duration, string key = "_Color"){
@@ -158,12 +158,12 @@ namespace CorouTween.Extentions{
             if (block.isEmpty) block.SetColor(key, rend.sharedMaterial.GetColor(key));
             var start_color = block.GetColor(key);
             start_color.a = from;
-            var vec = start_color;
-            vec.a = to;
+            var end_color = start_color;
+            end_color.a = to;
             return Do(() => start_color, (val) => {
                 block.SetColor(key, val);
                 rend.SetPropertyBlock(block);
-            }, vec, duration);
+            }, end_color, duration);
         }
     }
 }
