@@ -38,14 +38,14 @@ namespace CorouTween
 		public static Vector3[] GetBezierPath(int quality, Vector3 start, Vector3 control, Vector3 goal)
 		{
 			quality = Mathf.Max(2, quality);
-			var arr = new Vector3[quality];
+			var path = new Vector3[quality];
 
 			for (int i = 0; i < quality; i++)
 			{
-				arr[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control, goal);	
+				path[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control, goal);	
 			}
 
-			return arr;
+			return path;
 		}
 
 		public double Length

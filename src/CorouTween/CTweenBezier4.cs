@@ -43,14 +43,14 @@ namespace CorouTween
 		public static Vector3[] GetBezierPath(int quality, Vector3 start, Vector3 control0, Vector3 control1, Vector3 goal) 
 		{
 			quality = Mathf.Max(2, quality);
-			var arr = new Vector3[quality];
+			var path = new Vector3[quality];
 
 			for (int i = 0; i < quality; i++)
 			{
-				arr[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control0, control1, goal);	
+				path[i] = CalculateBezierPoint((1f/(quality - 1)) * i, start, control0, control1, goal);	
 			}
 
-			return arr;
+			return path;
 		}
 	}
 }
