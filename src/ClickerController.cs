@@ -149,18 +149,18 @@ public class ClickerController : MonoBehaviour
         var canvas_group = target.GetComponent<CanvasGroup>();
         var rect_transform = target.GetComponent<RectTransform>();
 
-        var tween_1 = new CTweenFloat(() => 0, (val) => canvas_group.alpha = val, 1, 0.3f)
+        var fade_tween = new CTweenFloat(() => 0, (val) => canvas_group.alpha = val, 1, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
-        tween_1.SetOnStart(() => canvas_group.alpha = 0);
+        fade_tween.SetOnStart(() => canvas_group.alpha = 0);
 
-        var tween_2 = new CTweenVector3(() => (Vector3.one * 0.5f), (vec) => rect_transform.localScale = vec, Vector3.one, 0.3f)
+        var scale_tween = new CTweenVector3(() => (Vector3.one * 0.5f), (vec) => rect_transform.localScale = vec, Vector3.one, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
-        tween_2.SetOnStart(() => rect_transform.localScale = Vector3.zero);
+        scale_tween.SetOnStart(() => rect_transform.localScale = Vector3.zero);
 
 
-        return new CTweenGroup(tween_1, tween_2);
+        return new CTweenGroup(fade_tween, scale_tween);
     }
 
     private CTween CloseTween(GameObject target)
@@ -168,15 +168,15 @@ public class ClickerController : MonoBehaviour
         var canvas_group = target.GetComponent<CanvasGroup>();
         var rect_transform = target.GetComponent<RectTransform>();
 
-        var tween_1 = new CTweenFloat(() => 1, (val) => canvas_group.alpha = val, 0, 0.3f)
+        var fade_tween = new CTweenFloat(() => 1, (val) => canvas_group.alpha = val, 0, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
 
-        var tween_2 = new CTweenVector3(() => Vector3.one, (vec) => rect_transform.localScale = vec, Vector3.one * 0.5f, 0.3f)
+        var scale_tween = new CTweenVector3(() => Vector3.one, (vec) => rect_transform.localScale = vec, Vector3.one * 0.5f, 0.3f)
             .SetUnscaledDeltaTime()
             .SetEase(CTweenEase.EaseInOutQuad);
 
-        return new CTweenGroup(tween_1, tween_2) { OnComplete = () => target.SetActive(false) };
+        return new CTweenGroup(fade_tween, scale_tween) { OnComplete = () => target.SetActive(false) };
     }
 
 
